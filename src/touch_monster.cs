@@ -1,0 +1,51 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Sprite version of tap_alert for world objects; it has no stamina check.
+/// </summary>
+public class touch_monster : MonoBehaviour {
+
+	[SerializeField] private GameObject pop_item_effect;
+	[SerializeField] private GameObject pop_equip_effect;
+	
+	// Use this for initialization
+	void Start () {
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	}
+
+	void OnMouseDown(){
+		if(!game_manager.now_event && !game_manager.tap_delay){
+			GameObject dungeon_manager=GameObject.Find("DungeonManager");
+			// The tap is reported before the equip box check, so the dungeon manager gets both
+			// messages when the box is full.
+			dungeon_manager.SendMessage("tap_alert",name);
+			if(game_manager.have_equip_box.Count >= 6 && name=="Equip"){
+				dungeon_manager.SendMessage("over_equip_box");
+			}else{
+				SpriteRenderer mons_render=GetComponent<SpriteRenderer>();
+				mons_render.enabled=false;
+
+				if(name == "Item"){
+					GameObject pop_ef=Instantiate(pop_item_effect);
+					pop_ef.transform.SetParent(this.transform,false);
+					pop_ef.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("foods/"+ game_manager.getitem_id) as Sprite;
+				}
+				if(name == "Equip"){
+					GameObject pop_ef=Instantiate(pop_equip_effect);
+					pop_ef.transform.SetParent(this.transform,false);
+					pop_ef.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("equips/"+ game_manager.getitem_id) as Sprite;
+				}
+				StartCoroutine("destroy_this");
+			}
+		}
+	}
+
+	IEnumerator destroy_this(){
+		yield return new WaitForSeconds (1.75f);
+		Destroy(gameObject);
+	}
+}
