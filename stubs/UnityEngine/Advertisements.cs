@@ -1,0 +1,40 @@
+// Stand-in for the Unity Ads SDK (UnityEngine.Advertisements): no ad is fetched or shown.
+using System;
+
+namespace UnityEngine.Advertisements
+{
+	public enum ShowResult { Failed, Skipped, Finished }
+
+	public class ShowOptions
+	{
+		public Action<ShowResult> resultCallback;
+		public bool pause;
+	}
+
+	public static class Advertisement
+	{
+		public static bool isSupported { get { return true; } }
+		public static bool isInitialized { get; private set; }
+		public static bool allowPrecache { get; set; }
+		/// <summary>What the next video answers; a test may set Skipped or Failed.</summary>
+		public static ShowResult next_result = ShowResult.Finished;
+
+		public static void Initialize(string appId, bool testMode) { isInitialized = true; }
+		public static bool isReady(string zoneId) { return isInitialized; }
+		public static void Show(string zoneId) { Show(zoneId, null); }
+		public static void Show(string zoneId, ShowOptions options)
+		{
+			Console.WriteLine("ad: video " + zoneId);
+			ShowResult result = next_result;
+			next_result = ShowResult.Finished;
+			options?.resultCallback?.Invoke(result);
+		}
+
+		public static class Banner
+		{
+			public static bool isShown { get; private set; }
+			public static void Show(string placementId) { isShown = true; Console.WriteLine("ad: banner shown"); }
+			public static void Hide() { isShown = false; Console.WriteLine("ad: banner hidden"); }
+		}
+	}
+}
