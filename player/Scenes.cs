@@ -178,16 +178,119 @@ public static class Scenes
 		wire(all_roots());
 	}
 
+	/// <summary>A prefab carrying game scripts, its instances found by tag.</summary>
+	static GameObject part(string name, string tag, params Type[] types) { return keep(prefab(name, tag, types)); }
+
+	/// <summary>Panels that several managers show under their own field names.</summary>
+	static GameObject shared(string name, params string[] aliases)
+	{
+		var go = obj(name);
+		foreach (var a in aliases) named[a] = go;
+		return go;
+	}
+
 	static void restaurant()
 	{
 		common();
-		obj("Restaurant");
+		foreach (var m in new[] { ("ItemManager", typeof(item_manager)), ("GuideManager", typeof(guide_manager)), ("TalkManager", typeof(talk_manager)),
+			("SlimeManager", typeof(slime_manager)), ("SingleWordManager", typeof(single_word_manager)), ("LbonusManager", typeof(lbonus_manager)),
+			("TweetManager", typeof(tweet_manager)), ("UnityAdsManager", typeof(unity_ads_manager)) })
+			obj(m.Item1, m.Item2);
+		var main_panel = child(obj("Canvas"), "MainPanel");
+		for (int i = 1; i <= 5; i++) inactive(child(main_panel, "field_panel" + i));
+		for (int i = 1; i <= 7; i++)
+		{
+			var point = child(main_panel, "slime_point" + i, typeof(slime_point_script));
+			point.tag = "slime_point";
+			point.GetComponent<slime_point_script>().slime_location = i;
+		}
+		child(shared("single_word_panel"), "word_text", typeof(Text)).transform.parent.gameObject.AddComponent<rest_s_script>();
+		inactive(obj("talk_panel1"));
+		inactive(obj("talk_panel2"));
+		inactive(shared("enf_panel", "cook_enf_panel"));
+		inactive(shared("operation_panel", "opration_panel"));
+		inactive(shared("worker_recipe_panel", "worker_enf_panel"));
+		inactive(obj("worker_panel"));
+		inactive(obj("have_food_panel"));
+		inactive(obj("have_food_detail_panel"));
+		inactive(obj("fire_panel"));
+		inactive(obj("bonus_panel"));
+		inactive(obj("tweet_panel"));
+		inactive(obj("tweet_bot"));
+		foreach (var name in new[] { "greeting", "greeting2", "greeting3", "rest_info_get_effect" })
+			inactive(obj(name, typeof(Text), typeof(close_script)));
+		obj("rest_info_panel", typeof(rest_info_script));
+		battle_scene_parts();
+		var operation = obj("OperationManager", typeof(operation_manager)).GetComponent<operation_manager>();
+		set(operation, "battle_food", part("have_food", "battlefoods", typeof(rest_food)).transform);
+		set(operation, "walking_custmer", part("custmer_walk", "Untagged", typeof(custmer_script)));
+		for (int i = 1; i <= 3; i++) set(operation, "meido" + i, part("meido", "meido", typeof(meido_script)));
+		set(operation, "workers_recipe", part("workers_recipe", "worker_recipe", typeof(worker_recipe_script)).transform);
+		set(operation, "recipe_set_button", part("recipe_set_button", "worker_recipe", typeof(worker_recipe_set_script)).transform);
+		for (int i = 1; i <= 7; i++) set(named["SlimeManager"].GetComponent<slime_manager>(), "slime_pref" + i, part("slime", "Untagged", typeof(slime_script)));
+		var item = named["ItemManager"].GetComponent<item_manager>();
+		set(item, "recipe_pref", part("recipe", "recipe", typeof(resipe_script)).transform);
+		set(item, "worker_recipe_agree", part("recipe_choice", "recipe", typeof(worker_recipe_agree_script)).transform);
+		set(item, "material_pref", part("material", "material").transform);
+		var rest = obj("RestManager", typeof(rest_manager)).GetComponent<rest_manager>();
+		set(rest, "stratum_pre", part("stratum", "stratums", typeof(stratum_script)).transform);
 		wire(all_roots());
+	}
+
+	/// <summary>What battles and the food panel need, in the restaurant (sealed recipes) and the dungeon.</summary>
+	static void battle_scene_parts()
+	{
+		inactive(shared("battle_food_panel", "adventure_food_panel"));
+		inactive(obj("battle_food_info_panel"));
+		var item = named.TryGetValue("ItemManager", out var go) ? go : obj("ItemManager", typeof(item_manager));
+		set(item.GetComponent<item_manager>(), "battle_food", part("battle_food", "battlefoods", typeof(battle_food)).transform);
+		obj("BattleManager", typeof(battle_manager));
+	}
+
+	/// <summary>
+	/// A dungeon room: spots tagged "dungeon_alert", each with an Image, an Animator and tap_alert,
+	/// and one world sprite spot with touch_monster; a boss room holds one spot named "Boss".
+	/// </summary>
+	static GameObject room(string name, bool boss)
+	{
+		var field = Engine.prefab(name);
+		for (int i = 0; i < (boss ? 1 : 6); i++)
+		{
+			var spot = new GameObject(boss ? "Boss" : "spot" + i) { tag = "dungeon_alert" };
+			spot.AddComponent<Image>();
+			spot.AddComponent<Animator>();
+			spot.AddComponent<tap_alert>();
+			spot.transform.SetParent(field.transform, false);
+		}
+		if (!boss)
+		{
+			var world = new GameObject("world");
+			world.transform.SetParent(field.transform, false);
+			var sprite = new GameObject("Item");
+			sprite.AddComponent<SpriteRenderer>();
+			sprite.AddComponent<touch_monster>();
+			sprite.transform.SetParent(world.transform, false);
+		}
+		return keep(field);
 	}
 
 	static void main()
 	{
 		common();
+		foreach (var m in new[] { ("ItemManager", typeof(item_manager)), ("SingleWordManager", typeof(single_word_manager)), ("UnityAdsManager", typeof(unity_ads_manager)) })
+			obj(m.Item1, m.Item2);
+		Resources.register("dungeon", room("field", false));
+		foreach (int n in new[] { 78, 86, 87, 88, 89, 90, 91, 92, 93, 94 }) Resources.register("dungeon/field" + n, room("field" + n, true));
+		for (int i = 1; i <= 7; i++)
+		{
+			inactive(obj("bat_point" + i, typeof(batpoint_script)));
+			inactive(obj("bat_point_r" + i, typeof(batpoint_script)));
+		}
+		child(obj("single_word_panel"), "word_text", typeof(Text));
+		obj("field_panel");
+		foreach (var name in new[] { "tent", "break_panel", "break_agree", "break_particle", "return_panel", "dungeon_movie_panel" }) inactive(obj(name));
+		battle_scene_parts();
+		obj("DungeonManager", typeof(adventure));
 		wire(all_roots());
 	}
 }
