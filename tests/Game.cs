@@ -1,6 +1,10 @@
 // Test helper: starts a new game in a fresh save folder and plays commands through the player.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -8,11 +12,34 @@ using Xunit;
 
 public static class Game
 {
+	static readonly FieldInfo[] statics = typeof(game_manager).GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => !f.IsLiteral).ToArray();
+	/// <summary>A new game's statics, as game_manager starts them.</summary>
+	static readonly Dictionary<string, object> new_game = statics.ToDictionary(f => f.Name, f => copy(f.GetValue(null)));
+
+	static object copy(object value)
+	{
+		if (value is Array a)
+		{
+			var c = (Array)a.Clone();
+			for (int i = 0; i < c.Length; i++) c.SetValue(copy(c.GetValue(i)), i);
+			return c;
+		}
+		if (value is IList list && value.GetType().IsGenericType)
+		{
+			var c = (IList)Activator.CreateInstance(value.GetType());
+			foreach (var item in list) c.Add(copy(item));
+			return c;
+		}
+		return value;
+	}
+
 	/// <summary>A new game: no objects, a new game's statics, an empty save folder.</summary>
 	public static void fresh()
 	{
 		Engine.reset();
-		typeof(game_manager).TypeInitializer.Invoke(null, null);
+		foreach (var f in statics) f.SetValue(null, copy(new_game[f.Name]));
+		game_manager.buddys = new[] { game_manager.buddy0, game_manager.buddy1, game_manager.buddy2, game_manager.buddy3,
+			game_manager.buddy4, game_manager.buddy5, game_manager.buddy6, game_manager.buddy7, game_manager.player };
 		typeof(data_manager).GetField("loaded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Directory.CreateTempSubdirectory("game_test").FullName);
 		Engine.scene_builder = Scenes.build;
