@@ -68,3 +68,8 @@ public static class Game
 
 	public static void no_errors() { Assert.Empty(Engine.errors); }
 }
+
+public static class Screen
+{
+	public static string message() { return Game.text("TextManager/message_text"); }
+}
