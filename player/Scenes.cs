@@ -220,6 +220,8 @@ public static class Scenes
 		foreach (var name in new[] { "greeting", "greeting2", "greeting3", "rest_info_get_effect" })
 			inactive(obj(name, typeof(Text), typeof(close_script)));
 		obj("rest_info_panel", typeof(rest_info_script));
+		var collection = obj("equip_collection");
+		for (int i = 0; i < 20; i++) child(collection, i.ToString(), typeof(collect_equips));
 		battle_scene_parts();
 		var operation = obj("OperationManager", typeof(operation_manager)).GetComponent<operation_manager>();
 		set(operation, "battle_food", part("have_food", "battlefoods", typeof(rest_food)).transform);
@@ -244,7 +246,15 @@ public static class Scenes
 		inactive(obj("battle_food_info_panel"));
 		var item = named.TryGetValue("ItemManager", out var go) ? go : obj("ItemManager", typeof(item_manager));
 		set(item.GetComponent<item_manager>(), "battle_food", part("battle_food", "battlefoods", typeof(battle_food)).transform);
-		obj("BattleManager", typeof(battle_manager));
+		inactive(obj("battle_panel", typeof(battle_panel_script)));
+		set(obj("BattleManager", typeof(battle_manager)).GetComponent<battle_manager>(), "monster_pref", part("monster", "Untagged", typeof(Image), typeof(monster)));
+		set(obj("EquipManager", typeof(equip_manager)).GetComponent<equip_manager>(), "equip_pref", part("equip", "equip", typeof(equip_script)).transform);
+		inactive(obj("equip_panel"));
+		inactive(obj("quest_panel"));
+		inactive(obj("main_quest_alert"));
+		inactive(obj("friend_quest_alert"));
+		obj("QuestManager", typeof(quest_manager));
+		obj("AdManager", typeof(ad_manager));
 	}
 
 	/// <summary>
