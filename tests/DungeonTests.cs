@@ -82,11 +82,7 @@ public class DungeonTests
 	{
 		Game.scene("Main");
 		game_manager.game_state[0] = 12;
-		for (int i = 0; i < 40 && GameObject.Find("tent") == null; i++)
-		{
-			spot_named("None");
-			Game.play("send Dungeon_G/None get_tap", "wait 1");
-		}
+		for (int i = 0; i < 60 && GameObject.Find("tent") == null; i++) Game.play("send DungeonManager tap_alert None", "wait 1");
 		Assert.NotNull(GameObject.Find("tent"));
 		Assert.StartsWith("休憩できそうな場所を見つけた！", Screen.message());
 	}
