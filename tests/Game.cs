@@ -43,6 +43,7 @@ public static class Game
 		typeof(data_manager).GetField("loaded", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
 		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", Directory.CreateTempSubdirectory("game_test").FullName);
 		Engine.scene_builder = Scenes.build;
+		UnityEngine.Advertisements.Advertisement.next_result = UnityEngine.Advertisements.ShowResult.Finished;
 	}
 
 	/// <summary>A new game with the named scene loaded as the player builds it, and one frame run.</summary>
