@@ -46,14 +46,7 @@ public class battle_manager : MonoBehaviour {
 	bool player_ate;
 
 	void Start () {
-		TextAsset csv = Resources.Load("rest_monsters") as TextAsset;
-		if(csv != null){
-			string csv_text = csv.text.Replace(System.Environment.NewLine, "\r");
-			csv_text = csv_text.Trim('\r');
-			foreach(string line in csv_text.Split('\r')){
-				monster_dates.Add(new List<string>(line.Split(',')));
-			}
-		}
+		monster_dates = data_manager.read_table("rest_monsters");
 	}
 
 	/// <summary>

@@ -47,6 +47,22 @@ public class data_manager : MonoBehaviour {
 		public DateTime stamina_datetime;
 	}
 
+	/// <summary>
+	/// A table of src/Resources, a list of comma-split rows, read as the other managers read theirs.
+	/// </summary>
+	public static List<List<string>> read_table(string name){
+		List<List<string>> table = new List<List<string>>();
+		TextAsset csv = Resources.Load(name) as TextAsset;
+		if(csv != null){
+			string csv_text = csv.text.Replace(Environment.NewLine, "\r");
+			csv_text = csv_text.Trim('\r');
+			foreach(string line in csv_text.Split('\r')){
+				table.Add(new List<string>(line.Split(',')));
+			}
+		}
+		return table;
+	}
+
 	static string save_path(){
 		return Path.Combine(Application.persistentDataPath, "save_date.xml");
 	}

@@ -32,17 +32,7 @@ public class equip_manager : MonoBehaviour {
 	}
 
 	void first_equip_data(){
-		if(equip_dates.Count > 0){
-			return;
-		}
-		TextAsset csv = Resources.Load("rest_equips") as TextAsset;
-		if(csv != null){
-			string csv_text = csv.text.Replace(System.Environment.NewLine, "\r");
-			csv_text = csv_text.Trim('\r');
-			foreach(string line in csv_text.Split('\r')){
-				equip_dates.Add(new List<string>(line.Split(',')));
-			}
-		}
+		equip_dates = data_manager.read_table("rest_equips");
 	}
 
 	void get_equip_send_text(int id){

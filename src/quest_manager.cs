@@ -31,14 +31,7 @@ public class quest_manager : MonoBehaviour {
 	bool ending_now;
 
 	void Start () {
-		TextAsset csv = Resources.Load("rest_quests") as TextAsset;
-		if(csv != null){
-			string csv_text = csv.text.Replace(System.Environment.NewLine, "\r");
-			csv_text = csv_text.Trim('\r');
-			foreach(string line in csv_text.Split('\r')){
-				quest_dates.Add(new List<string>(line.Split(',')));
-			}
-		}
+		quest_dates = global::data_manager.read_table("rest_quests");
 	}
 
 	void Update () {
@@ -111,14 +104,24 @@ public class quest_manager : MonoBehaviour {
 	/// condition is met, else shows what is still needed.
 	/// </summary>
 	void quest_check(){
-		List<string> quest = main_quest();
+		check(main_quest());
+	}
+
+	/// <summary>
+	/// The companion's request alert, as quest_check.
+	/// </summary>
+	void friend_quest_check(){
+		check(friend_quest());
+	}
+
+	void check(List<string> quest){
 		if(quest == null){
 			return;
 		}
 		SoundManager.Instance.PlaySE(0);
 		panel_quest = quest;
 		if(!accepted(quest)){
-			talk_manager.SendMessage("quest_talk", new int[]{int.Parse(quest[11]), 1});
+			talk(quest, 11, 1);
 		}else if(condition_met(quest)){
 			quest_clear(quest);
 		}else{
@@ -127,21 +130,13 @@ public class quest_manager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The companion's request alert, as quest_check.
+	/// The quest's talk story in that column: mode 1 opens its panel at the end, 2 closes it.
 	/// </summary>
-	void friend_quest_check(){
-		List<string> quest = friend_quest();
-		if(quest == null){
-			return;
-		}
-		SoundManager.Instance.PlaySE(0);
-		panel_quest = quest;
-		if(!accepted(quest)){
-			talk_manager.SendMessage("friend_quest_talk", new int[]{int.Parse(quest[11]), 1, game_manager.game_state[5]});
-		}else if(condition_met(quest)){
-			quest_clear(quest);
+	void talk(List<string> quest, int column, int mode){
+		if(quest[1] == "f"){
+			talk_manager.SendMessage("friend_quest_talk", new int[]{int.Parse(quest[column]), mode, int.Parse(quest[0])});
 		}else{
-			quest_panel_open();
+			talk_manager.SendMessage("quest_talk", new int[]{int.Parse(quest[column]), mode});
 		}
 	}
 
@@ -193,14 +188,13 @@ public class quest_manager : MonoBehaviour {
 	}
 
 	void quest_clear(List<string> quest){
+		talk(quest, 12, 2);
 		if(quest[1] == "f"){
-			talk_manager.SendMessage("friend_quest_talk", new int[]{int.Parse(quest[12]), 2, game_manager.game_state[5]});
 			game_manager.game_state[5] = 999;
 			game_manager.quest_counter[4] = 0;
 			game_manager.quest_counter[5] = 0;
 			friend_quest_alert.SetActive(false);
 		}else{
-			talk_manager.SendMessage("quest_talk", new int[]{int.Parse(quest[12]), 2});
 			game_manager.game_state[0]++;
 			game_manager.game_state[4] = 999;
 			main_quest_alert.SetActive(main_quest() != null);
