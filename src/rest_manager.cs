@@ -720,6 +720,7 @@ public class rest_manager : MonoBehaviour {
 				}else {
 				now_panel = "status_panel";
 				select_chara_id = 8;
+				now_member_choice = "player";
 		status_panel.SetActive (true);
 				SoundManager.Instance.PlaySE(0);//効果音
 				status_panel_set();

@@ -40,3 +40,18 @@ public class EquipmentTests
 		Assert.Null(GameObject.Find("EquipManager/equip_detail_panel"));
 	}
 }
+
+public class StatusPanelTests
+{
+	[Fact]
+	public void a_reopened_status_panel_starts_on_the_player_whose_aptitude_it_judges()
+	{
+		Game.scene("Restaurant");
+		game_manager.members[0] = 2;
+		Game.play("send RestManager open_status_panel", "send RestManager next_now_status_choice", "click status_panel_equip1");
+		Assert.Equal("武器：短剣 [適正]", Game.text("RestManager/rest_equip_panel_type"));
+		Game.play("send RestManager close_status_panel", "send RestManager open_status_panel", "click status_panel_equip1");
+		Assert.Equal("バーネット", Game.text("RestManager/status_panel_name"));
+		Assert.Equal("武器：剣 [適正]", Game.text("RestManager/rest_equip_panel_type"));
+	}
+}

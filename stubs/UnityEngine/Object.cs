@@ -139,13 +139,10 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal Transform parent_transform;
 		[NonSerialized] internal readonly List<Transform> children = new List<Transform>();
-		public Vector3 position;
-
-		public Transform parent { get { return parent_transform; } set { SetParent(value, true); } }
+		public Transform parent { get { return parent_transform; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
-		public void SetParent(Transform parent) { SetParent(parent, true); }
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
 			parent_transform?.children.Remove(this);
