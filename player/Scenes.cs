@@ -204,7 +204,7 @@ public static class Scenes
 			point.tag = "slime_point";
 			point.GetComponent<slime_point_script>().slime_location = i;
 		}
-		child(shared("single_word_panel"), "word_text", typeof(Text)).transform.parent.gameObject.AddComponent<rest_s_script>();
+		child(obj("single_word_panel", typeof(rest_s_script)), "word_text", typeof(Text));
 		inactive(obj("talk_panel1"));
 		inactive(obj("talk_panel2"));
 		inactive(shared("enf_panel", "cook_enf_panel"));

@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>battle_manager: dungeon battles, bosses, eating in battle, the line queue and sealed recipes.</summary>
 public class BattleTests
 {
-	static void until_over(string scene_after = null)
+	static void until_over()
 	{
 		for (int i = 0; i < 300 && (GameObject.Find("battle_panel") != null || Engine.loaded_scenes.Count(s => s == "Main") > 1); i++) Game.play("wait 1");
 	}
