@@ -20,6 +20,7 @@ public static class Scenes
 	public static void build(string scene)
 	{
 		named.Clear();
+		prefabs.Clear();
 		switch (scene)
 		{
 			case "first": first(); break;
@@ -30,6 +31,7 @@ public static class Scenes
 			case "Main": main(); break;
 			default: throw new Exception("no scene " + scene);
 		}
+		wire(named.Values.Where(g => g.transform.parent == null).Concat(prefabs));
 	}
 
 	static GameObject obj(string name, params Type[] types)
@@ -99,10 +101,6 @@ public static class Scenes
 				}
 	}
 
-	static IEnumerable<GameObject> all_roots()
-	{
-		return named.Values.Where(g => g.transform.parent == null).Concat(prefabs);
-	}
 	static readonly List<GameObject> prefabs = new List<GameObject>();
 
 	static GameObject keep(GameObject prefab_object) { prefabs.Add(prefab_object); return prefab_object; }
@@ -110,7 +108,6 @@ public static class Scenes
 	/// <summary>Managers every scene carries.</summary>
 	static void common()
 	{
-		prefabs.Clear();
 		obj("GameManager", typeof(game_manager));
 		obj("TextManager", typeof(text_manager));
 		obj("DataManager", typeof(data_manager));
@@ -120,7 +117,6 @@ public static class Scenes
 	{
 		common();
 		obj("FirstSceneManager", typeof(first_scene_manager));
-		wire(all_roots());
 	}
 
 	/// <summary>A walking character of the story scenes: event_chara_script and an "explorer" child.</summary>
@@ -136,15 +132,13 @@ public static class Scenes
 	{
 		common();
 		obj("SingleWordManager", typeof(single_word_manager));
-		var talk = obj("TalkManager", typeof(talk_manager));
+		obj("TalkManager", typeof(talk_manager));
 		var story_panel = obj("story_panel");
 		child(story_panel, "story_text", typeof(Text));
 		var single_word_panel = obj("single_word_panel");
 		child(single_word_panel, "word_text", typeof(Text));
-		var talk1 = inactive(obj("talk_panel1"));
-		var talk2 = inactive(obj("talk_panel2"));
-		named["talk1_panel"] = talk1;
-		named["talk2_panel"] = talk2;
+		var talk1 = inactive(shared("talk_panel1", "talk1_panel"));
+		var talk2 = inactive(shared("talk_panel2", "talk2_panel"));
 		child(talk1, "talk_text1", typeof(Text));
 		child(talk1, "talk_name1", typeof(Text));
 		child(talk2, "talk_text2", typeof(Text));
@@ -158,7 +152,6 @@ public static class Scenes
 		named["Nigella"].transform.Find("explorer").gameObject.AddComponent<nigella_atk>();
 		// The opening manager's object is the scene's last, so its Start runs after the others'.
 		obj("OpeningManager", typeof(opening_manager)).GetComponent<opening_manager>().select_story = story;
-		wire(all_roots());
 	}
 
 	static void opening_movie()
@@ -175,7 +168,6 @@ public static class Scenes
 		}
 		inactive(obj("back_panel"));
 		obj("MovieManager", typeof(movie_manager));
-		wire(all_roots());
 	}
 
 	/// <summary>A prefab carrying game scripts, its instances found by tag.</summary>
@@ -236,7 +228,6 @@ public static class Scenes
 		set(item, "material_pref", part("material", "material").transform);
 		var rest = obj("RestManager", typeof(rest_manager)).GetComponent<rest_manager>();
 		set(rest, "stratum_pre", part("stratum", "stratums", typeof(stratum_script)).transform);
-		wire(all_roots());
 	}
 
 	/// <summary>What battles and the food panel need, in the restaurant (sealed recipes) and the dungeon.</summary>
@@ -301,6 +292,5 @@ public static class Scenes
 		foreach (var name in new[] { "tent", "break_panel", "break_agree", "break_particle", "return_panel", "dungeon_movie_panel" }) inactive(obj(name));
 		battle_scene_parts();
 		obj("DungeonManager", typeof(adventure));
-		wire(all_roots());
 	}
 }

@@ -102,6 +102,19 @@ public class battle_manager : MonoBehaviour {
 		return game_manager.buddys[game_manager.members[slot - 1]];
 	}
 
+	/// <summary>
+	/// The party's slots in order, or only those still standing.
+	/// </summary>
+	List<int> party(bool standing){
+		List<int> slots = new List<int>();
+		for(int slot = 0; slot < 3; slot++){
+			if((slot == 0 || game_manager.members[slot - 1] != 999) && (!standing || party_stat(slot)[3] > 0)){
+				slots.Add(slot);
+			}
+		}
+		return slots;
+	}
+
 	string party_name(int slot){
 		if(slot == 0){
 			return game_manager.member_names[8];
@@ -139,10 +152,8 @@ public class battle_manager : MonoBehaviour {
 		}
 		game_manager.recipe_battle_now = true;
 		seald_now = true;
-		for(int slot = 0; slot < 3; slot++){
-			if(slot == 0 || game_manager.members[slot - 1] != 999){
-				party_stat(slot)[3] = party_stat(slot)[4];
-			}
+		foreach(int slot in party(false)){
+			party_stat(slot)[3] = party_stat(slot)[4];
 		}
 		battle_start(pop_ids);
 	}
@@ -174,10 +185,8 @@ public class battle_manager : MonoBehaviour {
 			return;
 		}
 		List<int[]> actors = new List<int[]>();
-		for(int slot = 0; slot < 3; slot++){
-			if(slot == 0 || game_manager.members[slot - 1] != 999){
-				actors.Add(new int[]{0, slot, party_stat(slot)[7]});
-			}
+		foreach(int slot in party(false)){
+			actors.Add(new int[]{0, slot, party_stat(slot)[7]});
 		}
 		for(int i = 0; i < monsters.Count; i++){
 			actors.Add(new int[]{1, i, int.Parse(monster_dates[monsters[i][0]][5])});
@@ -226,12 +235,7 @@ public class battle_manager : MonoBehaviour {
 		if(monsters[index][1] <= 0){
 			return;
 		}
-		List<int> targets = new List<int>();
-		for(int slot = 0; slot < 3; slot++){
-			if((slot == 0 || game_manager.members[slot - 1] != 999) && party_stat(slot)[3] > 0){
-				targets.Add(slot);
-			}
-		}
+		List<int> targets = party(true);
 		int target = targets[UnityEngine.Random.Range(0, targets.Count)];
 		List<string> monster = monster_dates[monsters[index][0]];
 		int[] stat = party_stat(target);
@@ -259,7 +263,7 @@ public class battle_manager : MonoBehaviour {
 				drops.Add(new int[]{int.Parse(monster_dates[m[0]][6]), int.Parse(monster_dates[m[0]][7])});
 			}
 			item_manager.SendMessage("get_drop_item_set", drops);
-		}else if(game_manager.player[3] <= 0 && (game_manager.members[0] == 999 || game_manager.buddys[game_manager.members[0]][3] <= 0) && (game_manager.members[1] == 999 || game_manager.buddys[game_manager.members[1]][3] <= 0)){
+		}else if(party(true).Count == 0){
 			battle_state = 3;
 			push_scena("全滅してしまった…");
 		}
@@ -333,10 +337,8 @@ public class battle_manager : MonoBehaviour {
 		if(effect == "99"){
 			return;
 		}
-		for(int slot = 0; slot < 3; slot++){
-			if((slot == 0 || game_manager.members[slot - 1] != 999) && party_stat(slot)[3] > 0){
-				mass_count(new string[]{party_name(slot) + "の" + what + "が" + food[1] + "回復", effect, "24", slot.ToString(), food[1]});
-			}
+		foreach(int slot in party(true)){
+			mass_count(new string[]{party_name(slot) + "の" + what + "が" + food[1] + "回復", effect, "24", slot.ToString(), food[1]});
 		}
 	}
 
