@@ -223,6 +223,7 @@ public static class Scenes
 		set(operation, "recipe_set_button", part("recipe_set_button", "worker_recipe", typeof(worker_recipe_set_script)).transform);
 		for (int i = 1; i <= 7; i++) set(named["SlimeManager"].GetComponent<slime_manager>(), "slime_pref" + i, part("slime", "Untagged", typeof(slime_script)));
 		var item = named["ItemManager"].GetComponent<item_manager>();
+		set(item, "enf_panel_successrate", named["enf_panel"].transform.Find("SuccessRate").GetComponent<Text>());
 		set(item, "recipe_pref", part("recipe", "recipe", typeof(resipe_script)).transform);
 		set(item, "worker_recipe_agree", part("recipe_choice", "recipe", typeof(worker_recipe_agree_script)).transform);
 		set(item, "material_pref", part("material", "material").transform);

@@ -24,19 +24,26 @@ public class SoundManager : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// The music stops while muted; once the sound is on again, the last BGM asked for plays again.
+	/// </summary>
 	void Update () {
 		if(game_manager.sound_mute && bgm_source.isPlaying){
 			bgm_source.Stop();
+		}else if(!game_manager.sound_mute && !bgm_source.isPlaying && bgm_source.clip != null){
+			bgm_source.Play();
 		}
 	}
 
+	/// <summary>
+	/// While muted the clip is only kept, to play when the sound is on again.
+	/// </summary>
 	public void PlayBGM(int num){
-		if(game_manager.sound_mute){
-			return;
-		}
 		bgm_source.clip = Resources.Load<AudioClip>("BGM/" + num);
 		bgm_source.loop = true;
-		bgm_source.Play();
+		if(!game_manager.sound_mute){
+			bgm_source.Play();
+		}
 	}
 
 	public void PlaySE(int num){

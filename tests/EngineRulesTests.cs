@@ -41,7 +41,7 @@ public class EngineRulesTests
 	}
 
 	[Fact]
-	public void nothing_plays_while_muted()
+	public void nothing_plays_while_muted_and_the_last_music_comes_back_with_the_sound()
 	{
 		Game.fresh();
 		string heard = Game.play("wait 0.02");
@@ -53,8 +53,11 @@ public class EngineRulesTests
 		game_manager.sound_mute = true;
 		SoundManager.Instance.PlaySE(5);
 		SoundManager.Instance.PlayBGM(6);
+		Engine.frame();
+		game_manager.sound_mute = false;
+		Engine.frame();
 		Console.SetOut(old);
-		Assert.Equal("sound: SE/3\nsound: BGM/4 (loop)\n", out_text.ToString().Replace("\r", ""));
+		Assert.Equal("sound: SE/3\nsound: BGM/4 (loop)\nsound: BGM/6 (loop)\n", out_text.ToString().Replace("\r", ""));
 	}
 
 	[Fact]

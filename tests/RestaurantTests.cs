@@ -14,6 +14,7 @@ public class RestaurantTests
 		Assert.Equal(1, game_manager.can_recipe[0]);
 		Assert.Equal("開発に成功しました。", Screen.message());
 		Assert.Equal(new[] { 1, 1 }, new[] { game_manager.have_foods[69], game_manager.have_foods[87] });
+		Assert.Equal("所持数:1個", Game.text("enf_panel/SuccessRate"));
 		Game.play("send ItemManager cooking_it", "wait 1.6");
 		Assert.Equal("お茶を作りました。", Screen.message());
 		Assert.Equal(2, game_manager.have_foods[0]);
@@ -126,5 +127,6 @@ public class RestaurantTests
 		Assert.Equal("SOUND : OFF", Game.text("RestManager/setting_sound"));
 		Assert.Equal("BATTLE SPEED : SLOW", Game.text("RestManager/setting_speed"));
 		Assert.Equal("仲間の数 : 1/9", Game.text("RestManager/setting_friends"));
+		Assert.Contains("sound: BGM/5 (loop)", Game.play("send RestManager sound_change"));
 	}
 }
