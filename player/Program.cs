@@ -14,7 +14,7 @@ public static class Program
 		Scenes.start();
 		report();
 		string line;
-		while ((line = Console.ReadLine()) != null)
+		while (!Engine.has_quit && (line = Console.ReadLine()) != null)
 		{
 			line = line.Trim();
 			if (line == "quit") break;
@@ -24,6 +24,8 @@ public static class Program
 			catch (Exception e) { Console.WriteLine("error: " + e.Message); }
 			report();
 		}
+		// The game closes, at `quit` or the end of input, as a phone's app quits.
+		Engine.quit();
 		return 0;
 	}
 

@@ -158,6 +158,31 @@ public class data_manager : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// The game goes to the background or quits: it is saved, but only once this run has read the
+	/// save, so a new game's state never overwrites a save it has not read.
+	/// </summary>
+	void OnApplicationPause(bool pause){
+		if(pause && loaded){
+			data_save();
+		}
+	}
+
+	void OnApplicationQuit(){
+		OnApplicationPause(true);
+	}
+
+	/// <summary>
+	/// The settings' data clear, its confirmation's YES: the save and PlayerPrefs are deleted and
+	/// the game ends, so the next start is a new game. The quit's save does not write it back.
+	/// </summary>
+	void data_clear(){
+		File.Delete(save_path());
+		PlayerPrefs.DeleteAll();
+		loaded = false;
+		Application.Quit();
+	}
+
+	/// <summary>
 	/// The first scene's load: a player who has been to the dungeon once ("first_game", set by
 	/// rest_manager) goes to the restaurant, a new one to the opening.
 	/// </summary>

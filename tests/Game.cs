@@ -46,6 +46,15 @@ public static class Game
 		UnityEngine.Advertisements.Advertisement.next_result = UnityEngine.Advertisements.ShowResult.Finished;
 	}
 
+	/// <summary>The game started again on the same save folder, with the named scene loaded.</summary>
+	public static void restart(string scene)
+	{
+		string save_dir = Environment.GetEnvironmentVariable("GAME_SAVE_DIR");
+		fresh();
+		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", save_dir);
+		Engine.load_scene_now(scene);
+	}
+
 	/// <summary>A new game with the named scene loaded as the player builds it, and one frame run.</summary>
 	public static void scene(string name)
 	{

@@ -33,10 +33,7 @@ public class SaveAndMessageTests
 		game_manager.now_event = true;
 		Game.play("send DataManager data_save");
 
-		string save_dir = Environment.GetEnvironmentVariable("GAME_SAVE_DIR");
-		Game.fresh();
-		Environment.SetEnvironmentVariable("GAME_SAVE_DIR", save_dir);
-		Engine.load_scene_now("opening_movie");
+		Game.restart("opening_movie");
 		Game.play("send DataManager save_data_set");
 
 		Assert.Equal(1234, game_manager.golds);
@@ -48,6 +45,35 @@ public class SaveAndMessageTests
 		Assert.Equal(when, game_manager.custmer_datetime);
 		Assert.True(game_manager.sound_mute);
 		Assert.False(game_manager.now_event);
+	}
+
+	[Fact]
+	public void a_change_with_no_save_of_its_own_is_kept_when_the_game_quits_but_an_unread_save_is_not_overwritten()
+	{
+		Game.scene("Restaurant");
+		Game.play("send RestManager sound_change");
+		Engine.quit();
+		Game.restart("opening_movie");
+		game_manager.golds = 5;
+		Engine.quit();
+		Game.restart("first");
+		Game.play("wait 1.1");
+		Assert.True(game_manager.sound_mute);
+		Assert.Equal(300, game_manager.golds);
+	}
+
+	[Fact]
+	public void the_data_clear_deletes_the_save_and_ends_the_game_and_the_next_start_is_a_new_one()
+	{
+		Game.scene("Restaurant");
+		game_manager.golds = 5000;
+		PlayerPrefs.SetInt("first_game", 1);
+		Game.play("send DataManager data_save", "send RestManager data_clear_agree_check", "send DataManager data_clear");
+		Assert.True(Engine.has_quit);
+		Game.restart("first");
+		Game.play("wait 1.1");
+		Assert.Equal(new[] { "first", "opening" }, Engine.loaded_scenes);
+		Assert.Equal(300, game_manager.golds);
 	}
 
 	[Fact]

@@ -26,6 +26,8 @@ namespace UnityEngine
 		/// <summary>Exceptions that scripts threw, logged as Unity logs them.</summary>
 		public static readonly List<Exception> errors = new List<Exception>();
 		public static bool tap_now;
+		/// <summary>True once the application has quit; the host then ends.</summary>
+		public static bool has_quit;
 
 		internal static void register(GameObject go) { objects.Add(go); }
 		internal static void register(Component c) { components.Add(c); }
@@ -270,6 +272,15 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>The application quits, as Unity does: OnApplicationQuit to every live MonoBehaviour, once.</summary>
+		public static void quit()
+		{
+			if (has_quit) return;
+			has_quit = true;
+			foreach (var mb in components.OfType<MonoBehaviour>().ToList())
+				if (!mb.destroyed && mb.gameObject.in_scene) call(mb, "OnApplicationQuit");
+		}
+
 		/// <summary>Ends everything: for tests that start anew.</summary>
 		public static void reset()
 		{
@@ -283,6 +294,7 @@ namespace UnityEngine
 			Resources.clear();
 			Time.time = 0;
 			tap_now = false;
+			has_quit = false;
 		}
 	}
 }

@@ -47,6 +47,8 @@ namespace UnityEngine
 		}
 		/// <summary>There is no browser: the address is printed.</summary>
 		public static void OpenURL(string url) { Console.WriteLine("open URL: " + url); }
+		/// <summary>Ends the game: OnApplicationQuit, then the host stops.</summary>
+		public static void Quit() { Engine.quit(); }
 	}
 
 	/// <summary>Kept in a file under Application.persistentDataPath, written on each change.</summary>
