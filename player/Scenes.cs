@@ -251,10 +251,12 @@ public static class Scenes
 
 	/// <summary>
 	/// A dungeon room: spots tagged "dungeon_alert", each with an Image, an Animator and tap_alert,
-	/// and one world sprite spot with touch_monster; a boss room holds one spot named "Boss".
+	/// and one world sprite spot with touch_monster named for what it holds (world); a boss room
+	/// holds one spot named "Boss".
 	/// </summary>
-	static GameObject room(string name, bool boss)
+	static GameObject room(string name, string world_sprite)
 	{
+		bool boss = world_sprite == null;
 		var field = Engine.prefab(name);
 		for (int i = 0; i < (boss ? 1 : 6); i++)
 		{
@@ -268,7 +270,7 @@ public static class Scenes
 		{
 			var world = new GameObject("world");
 			world.transform.SetParent(field.transform, false);
-			var sprite = new GameObject("Item");
+			var sprite = new GameObject(world_sprite);
 			sprite.AddComponent<SpriteRenderer>();
 			sprite.AddComponent<touch_monster>();
 			sprite.transform.SetParent(world.transform, false);
@@ -281,8 +283,9 @@ public static class Scenes
 		common();
 		foreach (var m in new[] { ("ItemManager", typeof(item_manager)), ("SingleWordManager", typeof(single_word_manager)), ("UnityAdsManager", typeof(unity_ads_manager)) })
 			obj(m.Item1, m.Item2);
-		Resources.register("dungeon", room("field", false));
-		foreach (int n in new[] { 78, 86, 87, 88, 89, 90, 91, 92, 93, 94 }) Resources.register("dungeon/field" + n, room("field" + n, true));
+		// The rooms of rest_dungeon's column 12 hold a world sprite of each kind in turn.
+		for (int n = 1; n <= 15; n++) Resources.register("dungeon/field" + n, room("field" + n, new[] { "Item", "Monster", "Equip" }[(n - 1) % 3]));
+		foreach (int n in new[] { 78, 86, 87, 88, 89, 90, 91, 92, 93, 94 }) Resources.register("dungeon/field" + n, room("field" + n, null));
 		for (int i = 1; i <= 7; i++)
 		{
 			inactive(obj("bat_point" + i, typeof(batpoint_script)));

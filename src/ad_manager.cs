@@ -2,9 +2,14 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 
 /// <summary>
-/// Shows and hides the banner ad, and an interstitial video on the way back from the dungeon.
+/// Shows the banner ad, and a second banner placement in the way-back panel from stage 17.
 /// </summary>
 public class ad_manager : MonoBehaviour {
+
+	/// <summary>
+	/// True while the way-back panel's ad takes the banner's place.
+	/// </summary>
+	bool banner2_now;
 
 	void Start () {
 	}
@@ -16,16 +21,18 @@ public class ad_manager : MonoBehaviour {
 		Advertisement.Banner.Show("banner");
 	}
 
-	void close_banner2(){
-		Advertisement.Banner.Hide();
+	void pop_return_ad(){
+		banner2_now = true;
+		Advertisement.Banner.Show("banner2");
 	}
 
 	/// <summary>
-	/// Nothing shows when no video is ready.
+	/// Closes the way-back panel's ad only: the banner comes back in its place.
 	/// </summary>
-	void pop_return_ad(){
-		if(Advertisement.isReady("video")){
-			Advertisement.Show("video");
+	void close_banner2(){
+		if(banner2_now){
+			banner2_now = false;
+			banner_change();
 		}
 	}
 }

@@ -10,6 +10,7 @@ public class equip_manager : MonoBehaviour {
 
 	public GameObject adventure_manager;
 	public GameObject rest_manager;
+	public GameObject data_manager;
 	[SerializeField] GameObject equip_panel;
 	[SerializeField] GameObject equip_content;
 	[SerializeField] RectTransform equip_pref;
@@ -32,7 +33,7 @@ public class equip_manager : MonoBehaviour {
 	}
 
 	void first_equip_data(){
-		equip_dates = data_manager.read_table("rest_equips");
+		equip_dates = global::data_manager.read_table("rest_equips");
 	}
 
 	void get_equip_send_text(int id){
@@ -78,12 +79,28 @@ public class equip_manager : MonoBehaviour {
 		}
 		show_detail(equip_dates[have_equip[0]], bairitsu);
 		equip_detail_bls.text = bls_arr[have_equip[1]];
+		GameObject discard = equip_detail_panel.transform.Find("Discard").gameObject;
+		discard.SetActive(true);
+		Button discard_button = discard.GetComponent<Button>();
+		discard_button.onClick.RemoveAllListeners();
+		discard_button.onClick.AddListener(() => { SendMessage("discard_equip", name); });
+	}
+
+	/// <summary>
+	/// The box's detail offers discarding the piece: it leaves the box, which then makes room for
+	/// the next piece found.
+	/// </summary>
+	void discard_equip(string name){
+		game_manager.have_equip_box.RemoveAt(int.Parse(name));
+		put_equips();
+		data_manager.SendMessage("data_save");
 	}
 
 	void detail_panel_open(int id){
 		SoundManager.Instance.PlaySE(0);
 		show_detail(equip_dates[id], 1.0f);
 		equip_detail_bls.text = string.Empty;
+		equip_detail_panel.transform.Find("Discard").gameObject.SetActive(false);
 	}
 
 	void show_detail(List<string> eq, float bairitsu){

@@ -18,7 +18,10 @@ public class game_manager : MonoBehaviour {
 	/// Indexed by food id as rest_foods' rows: 0 to 67 dishes, 68 on materials.
 	/// </summary>
 	public static int[] have_foods = new int[100];
-	public static int[] can_recipe = new int[100];
+	/// <summary>
+	/// 1 once dish 0 to 67 is developed.
+	/// </summary>
+	public static int[] can_recipe = new int[68];
 	/// <summary>
 	/// 1 while a recipe is sealed; cut apple (24) is sealed in a new game.
 	/// </summary>
@@ -108,7 +111,11 @@ public class game_manager : MonoBehaviour {
 	public static bool friend_story_now;
 	public static bool recipe_battle_now;
 
+	/// <summary>
+	/// True while a dungeon visit runs; each stamina point recovered then shows on its stamina line.
+	/// </summary>
 	public bool adventure_now;
+	public GameObject dungeon_manager;
 
 	/// <summary>
 	/// Seconds for one point of stamina; halved while resting at the dungeon's tent.
@@ -136,6 +143,9 @@ public class game_manager : MonoBehaviour {
 			timeElapsed = Time.time;
 			stamina_up(1);
 			stamina_datetime = DateTime.Now;
+			if(adventure_now){
+				dungeon_manager.SendMessage("stamina_update");
+			}
 		}
 	}
 

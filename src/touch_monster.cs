@@ -20,12 +20,11 @@ public class touch_monster : MonoBehaviour {
 	void OnMouseDown(){
 		if(!game_manager.now_event && !game_manager.tap_delay){
 			GameObject dungeon_manager=GameObject.Find("DungeonManager");
-			// The tap is reported before the equip box check, so the dungeon manager gets both
-			// messages when the box is full.
-			dungeon_manager.SendMessage("tap_alert",name);
+			// A full box refuses equipment, as tap_alert does; otherwise the tap is reported.
 			if(game_manager.have_equip_box.Count >= 6 && name=="Equip"){
 				dungeon_manager.SendMessage("over_equip_box");
 			}else{
+				dungeon_manager.SendMessage("tap_alert",name);
 				SpriteRenderer mons_render=GetComponent<SpriteRenderer>();
 				mons_render.enabled=false;
 

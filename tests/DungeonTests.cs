@@ -35,7 +35,7 @@ public class DungeonTests
 		Assert.Null(GameObject.Find("DungeonManager/buddy2_panel"));
 		Assert.StartsWith("黄色い四角の箇所をタップすると", Screen.message());
 		Assert.NotNull(GameObject.Find("field_panel/Dungeon_G"));
-		Assert.True(Advertisement.Banner.isShown);
+		Assert.Equal("banner", Advertisement.Banner.shown_placement);
 		Game.no_errors();
 	}
 
@@ -101,17 +101,31 @@ public class DungeonTests
 		Assert.Equal("スタミナが足りません。", Screen.message());
 	}
 
+	/// <summary>The room's world sprite spot, named as given.</summary>
+	static string world_sprite(string name)
+	{
+		GameObject.Find("Dungeon_G/world").transform.GetChild(0).name = name;
+		return "Dungeon_G/world/" + name;
+	}
+
 	[Fact]
 	public void a_world_sprite_spot_is_tapped_with_the_mouse()
 	{
 		Game.scene("Main");
+		Assert.Contains(GameObject.Find("Dungeon_G/world").transform.GetChild(0).name, new[] { "Item", "Monster", "Equip" });
 		Game.play("wait 1.1");
 		int held = game_manager.have_foods.Sum();
-		Game.play("send Dungeon_G/world/Item OnMouseDown");
+		Game.play("send " + world_sprite("Item") + " OnMouseDown");
 		Assert.Equal(held + 1, game_manager.have_foods.Sum());
 		Assert.False(GameObject.Find("Dungeon_G/world/Item").GetComponent<SpriteRenderer>().enabled);
 		Game.play("wait 1.8");
 		Assert.Null(GameObject.Find("Dungeon_G/world/Item"));
+		Game.play("send DungeonManager move_next", "wait 1.1");
+		Game.play("send " + world_sprite("Equip") + " OnMouseDown");
+		Assert.Single(game_manager.have_equip_box);
+		Game.play("wait 2", "send DungeonManager move_next", "wait 1.1");
+		Game.play("send " + world_sprite("Monster") + " OnMouseDown", "wait 0.8");
+		Assert.NotNull(GameObject.Find("battle_panel"));
 	}
 
 	[Fact]
@@ -137,8 +151,10 @@ public class DungeonTests
 		Game.play("scene Main");
 		game_manager.player[3] = 10;
 		game_manager.buddy0[3] = 100;
-		Game.play("send DungeonManager pop_break_agree", "send DungeonManager break_agree_agree");
+		game_manager.game_state[1] = 20;
+		Game.play("send DungeonManager pop_break_agree", "send DungeonManager break_agree_agree", "wait 30");
 		Assert.True(game_manager.now_event);
+		Assert.Equal("21 / 30", Game.text("DungeonManager/adate_stamina"));
 		Game.play("send DungeonManager close_break_panel", "wait 3");
 		Assert.Equal(110, game_manager.player[3]);
 		Assert.Equal(120, game_manager.buddy0[3]);
@@ -180,10 +196,10 @@ public class DungeonTests
 	{
 		Game.scene("Main");
 		game_manager.game_state[0] = 17;
-		string shown = Game.play("send DungeonManager return_panel_open");
-		Assert.Contains("ad: video", shown);
+		Game.play("send DungeonManager return_panel_open");
+		Assert.Equal("banner2", Advertisement.Banner.shown_placement);
 		Game.play("send DungeonManager close_return_panel");
-		Assert.False(Advertisement.Banner.isShown);
+		Assert.Equal("banner", Advertisement.Banner.shown_placement);
 		game_manager.golds = 777;
 		Game.play("send DungeonManager return_rest", "send DungeonManager return_rest", "wait 2.1");
 		Assert.Equal(new[] { "Restaurant" }, Engine.loaded_scenes.Skip(1));

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +18,24 @@ public class EquipmentTests
 		Assert.Contains(found[0], new[] { 1, 6, 12 });
 		Assert.Equal(1, game_manager.collect_eq[found[0]]);
 		Assert.Equal(new[] { "銅の剣", "革の鎧", "守りの指輪" }[System.Array.IndexOf(new[] { 1, 6, 12 }, found[0])] + "を手に入れた。", Screen.message());
+	}
+
+	[Fact]
+	public void a_piece_discarded_from_a_full_box_makes_room_for_the_next_one_found()
+	{
+		Game.scene("Main");
+		for (int i = 1; i <= 6; i++) game_manager.have_equip_box.Add(new[] { i, 0 });
+		Game.play("wait 1.1");
+		GameObject.Find("Dungeon_G/world").transform.GetChild(0).name = "Equip";
+		Game.play("send Dungeon_G/world/Equip OnMouseDown");
+		Assert.StartsWith("装備ボックスが一杯です。", Screen.message());
+		Assert.Equal(6, game_manager.have_equip_box.Count);
+		Game.play("send DungeonManager open_equip_panel", "click equip_content/1", "click EquipManager/equip_detail_panel/Discard");
+		Assert.Equal(new[] { 1, 3, 4, 5, 6 }, game_manager.have_equip_box.Select(e => e[0]));
+		Assert.Equal("木の槍", Game.text("equip_content/1"));
+		Game.play("send Dungeon_G/world/Equip OnMouseDown");
+		Assert.Equal(6, game_manager.have_equip_box.Count);
+		Assert.EndsWith("を手に入れた。", Screen.message());
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 using Xunit;
 
 /// <summary>The restaurant's cooking, departure, companion and settings panels.</summary>
@@ -116,6 +117,14 @@ public class RestaurantTests
 		Game.play("send RestManager dismissal_buddy");
 		Assert.Equal(new[] { 7, 999 }, game_manager.members);
 		Assert.Equal("ミリン", Game.text("RestManager/status_panel_name"));
+	}
+
+	[Fact]
+	public void the_restaurant_keeps_its_banner_after_its_start()
+	{
+		Game.fresh();
+		Assert.Contains("ad: banner banner shown", Game.play("scene Restaurant"));
+		Assert.Equal("banner", Advertisement.Banner.shown_placement);
 	}
 
 	[Fact]

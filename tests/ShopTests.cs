@@ -142,7 +142,7 @@ public class ShopTests
 		Game.play("send RestManager have_food_panel_open", "click battle_food_content/0");
 		Assert.Equal("[煮る] 販売価格30R", Game.text("OperationManager/have_food_detail_panel_technique"));
 		Game.play("send OperationManager collect_recipe_panel_open");
-		Assert.Equal("コンプリート率 : 1/100", Game.text("OperationManager/have_food_panel_limit"));
+		Assert.Equal("コンプリート率 : 1/68", Game.text("OperationManager/have_food_panel_limit"));
 		game_manager.collect_mat[1] = 1;
 		Game.play("send OperationManager collect_mate_panel_open");
 		Assert.Equal("茶葉", Game.text("battle_food_content/69"));

@@ -32,9 +32,9 @@ namespace UnityEngine.Advertisements
 
 		public static class Banner
 		{
-			public static bool isShown { get; private set; }
-			public static void Show(string placementId) { isShown = true; Console.WriteLine("ad: banner shown"); }
-			public static void Hide() { isShown = false; Console.WriteLine("ad: banner hidden"); }
+			/// <summary>The placement shown; one banner shows at a time, a new one takes its place.</summary>
+			public static string shown_placement { get; private set; }
+			public static void Show(string placementId) { shown_placement = placementId; Console.WriteLine("ad: banner " + placementId + " shown"); }
 		}
 	}
 }
