@@ -5,7 +5,8 @@ using System.Collections.Generic;
 /// <summary>
 /// Runs the battles of the dungeon and of sealed recipes, and shows every battle and recovery line
 /// one at a time through its queue. The party (the player and members) and the monsters act in
-/// SPD order each round; damage is ATK against DF.
+/// SPD order each round; damage is ATK against DF. The monster table, rest_monsters: 0 id, 1 name,
+/// 2 HP, 3 ATK, 4 DF, 5 SPD, 6 drop food, 7 its amount, 8 experience.
 /// </summary>
 public class battle_manager : MonoBehaviour {
 
@@ -152,6 +153,7 @@ public class battle_manager : MonoBehaviour {
 		}
 		game_manager.recipe_battle_now = true;
 		seald_now = true;
+		SoundManager.Instance.PlayBGM(1);
 		foreach(int slot in party(false)){
 			party_stat(slot)[3] = party_stat(slot)[4];
 		}
@@ -241,6 +243,7 @@ public class battle_manager : MonoBehaviour {
 		int[] stat = party_stat(target);
 		int damage = damage_of(int.Parse(monster[3]), stat[6]);
 		stat[3] -= damage;
+		party_picture(target, "2");
 		mass_count(new string[]{monster[1] + "の攻撃！" + party_name(target) + "に" + damage + "のダメージ", "0", "27", "99", "0"});
 		if(stat[3] <= 0){
 			stat[3] = 0;
@@ -263,11 +266,48 @@ public class battle_manager : MonoBehaviour {
 				drops.Add(new int[]{int.Parse(monster_dates[m[0]][6]), int.Parse(monster_dates[m[0]][7])});
 			}
 			item_manager.SendMessage("get_drop_item_set", drops);
+			gain_exp();
 		}else if(party(true).Count == 0){
 			battle_state = 3;
 			push_scena("全滅してしまった…");
 		}
 		return battle_state != 1;
+	}
+
+	/// <summary>
+	/// The monsters' experience goes to each party member standing, kept in stat row [2]; level ×
+	/// 10 of it raises the level by one and the base stats [9] to [13].
+	/// </summary>
+	void gain_exp(){
+		int exp = 0;
+		foreach(int[] m in monsters){
+			exp += int.Parse(monster_dates[m[0]][8]);
+		}
+		int[] growth = {10, 2, 1, 1, 5};
+		foreach(int slot in party(true)){
+			int[] stat = party_stat(slot);
+			stat[2] += exp;
+			while(stat[2] >= stat[1] * 10){
+				stat[2] -= stat[1] * 10;
+				stat[1]++;
+				for(int i = 0; i < growth.Length; i++){
+					stat[9 + i] += growth[i];
+				}
+				push_scena(party_name(slot) + "のレベルが" + stat[1] + "に上がった！");
+			}
+		}
+	}
+
+	/// <summary>
+	/// A party member's picture in the dungeon: "2" while hit, "1" standing. The sealed battle
+	/// shows none.
+	/// </summary>
+	void party_picture(int slot, string pic){
+		if(seald_now){
+			return;
+		}
+		string[] changes = {"player_image_change", "member_image_change1", "member_image_change2"};
+		adventure_manager.SendMessage(changes[slot], pic);
 	}
 
 	/// <summary>
@@ -281,6 +321,9 @@ public class battle_manager : MonoBehaviour {
 			Destroy(monster_object);
 		}
 		battle_panel.SendMessage("close_this");
+		foreach(int slot in party(false)){
+			party_picture(slot, "1");
+		}
 		if(won && boss_monster != 999){
 			if(boss_monster >= 60 && boss_monster <= 63){
 				game_manager.quest_counter[2] = 1;

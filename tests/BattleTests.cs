@@ -26,6 +26,24 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void a_won_battle_gives_its_experience_to_those_standing_and_level_times_10_raises_the_level()
+	{
+		Game.scene("Main");
+		game_manager.members[0] = 0;
+		Game.play("scene Main");
+		game_manager.player[1] = 9;
+		game_manager.player[2] = 85;
+		game_manager.player[5] = 999;
+		game_manager.buddy0[3] = 0;
+		Game.play("send BattleManager monster_pop 0,0,0");
+		until_over();
+		Assert.Equal(new[] { 10, 13 }, game_manager.player[1..3]);
+		Assert.Equal(new[] { 160, 17, 11, 9, 35 }, game_manager.player[9..14]);
+		Assert.Equal(new[] { 1, 0 }, game_manager.buddy0[1..3]);
+		Assert.Equal("Actors/player/1", GameObject.Find("DungeonManager/player_img").GetComponent<UnityEngine.UI.Image>().sprite.name);
+	}
+
+	[Fact]
 	public void a_lost_battle_ends_the_visit()
 	{
 		Game.scene("Main");
@@ -120,7 +138,7 @@ public class BattleTests
 		Game.scene("Restaurant");
 		game_manager.player[5] = 999;
 		game_manager.player[1] = 10;
-		Game.play("send ItemManager recipe_check 24", "send ItemManager seald_battle_it");
+		Assert.Contains("sound: BGM/1 (loop)", Game.play("send ItemManager recipe_check 24", "send ItemManager seald_battle_it"));
 		Assert.True(game_manager.recipe_battle_now);
 		Assert.Equal(15, game_manager.game_state[1]);
 		until_over();
