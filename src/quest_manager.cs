@@ -201,6 +201,7 @@ public class quest_manager : MonoBehaviour {
 		}
 		reward(quest[7], quest[8]);
 		reward(quest[9], quest[10]);
+		operation_manager.SendMessage("rest_info_set");
 		SoundManager.Instance.PlaySE(33);
 		text_manager.SendMessage("message_pop", "クエスト「" + quest[2] + "」をクリアしました。");
 		data_manager.SendMessage("data_save");
@@ -216,9 +217,11 @@ public class quest_manager : MonoBehaviour {
 		}else if(kind == "storage"){
 			game_manager.game_state[3] += num;
 		}else if(kind == "maid"){
-			game_manager.workers_rank[0] = num;
-			game_manager.workers_personality[0] = UnityEngine.Random.Range(0, 7);
-			game_manager.workers.Add(new List<int[]>());
+			// The first free slot; workers stays parallel to workers_rank.
+			int slot = System.Array.IndexOf(game_manager.workers_rank, 999);
+			game_manager.workers_rank[slot] = num;
+			game_manager.workers_personality[slot] = UnityEngine.Random.Range(0, 7);
+			game_manager.workers.Insert(slot, new List<int[]>());
 			operation_manager.SendMessage("reset_worker_pop");
 		}else if(kind == "member"){
 			game_manager.member_slect[num] = num;

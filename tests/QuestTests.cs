@@ -66,6 +66,32 @@ public class QuestTests
 	}
 
 	[Fact]
+	public void a_later_maid_reward_takes_the_next_slot_and_one_of_two_maids_can_be_dismissed()
+	{
+		Game.scene("Restaurant");
+		game_manager.game_state[0] = 2;
+		game_manager.game_state[4] = 2;
+		Game.play("send QuestManager quest_check");
+		talk_through();
+		game_manager.workers[0].Add(new[] { 0, 4, 1 });
+		game_manager.rest_size = 3;
+		game_manager.game_state[0] = 10;
+		game_manager.game_state[4] = 36;
+		game_manager.allcoming = 50;
+		Game.play("send QuestManager quest_check");
+		talk_through();
+		Assert.Equal(new[] { 1, 3, 999 }, game_manager.workers_rank);
+		Assert.Equal(new[] { 0, 4, 1 }, game_manager.workers[0][0]);
+		Assert.Empty(game_manager.workers[1]);
+		Game.play("send OperationManager open_operation_panel", "click OperationManager/worker2");
+		Assert.Equal("従業員　2 / 2 人", Game.text("OperationManager/worker_num"));
+		Assert.Equal("セットレシピ　\n0/2", Game.text("worker_panel/NowSet").Replace("\r", ""));
+		Game.play("click OperationManager/worker_panel_decision", "click fire_panel/YES");
+		Assert.Equal(new[] { 1, 999, 999 }, game_manager.workers_rank);
+		Assert.Equal(new[] { 0, 4, 1 }, Assert.Single(game_manager.workers)[0]);
+	}
+
+	[Fact]
 	public void each_kind_of_reward_lands_where_the_game_reads_it()
 	{
 		Game.scene("Restaurant");
@@ -122,6 +148,7 @@ public class QuestTests
 		talk_through();
 		Assert.Equal(999, game_manager.game_state[5]);
 		Assert.Equal(800, game_manager.golds);
+		Assert.Equal("所持金 : 800R", Game.text("OperationManager/Money_text"));
 		Assert.Null(GameObject.Find("friend_quest_alert"));
 	}
 
@@ -145,12 +172,13 @@ public class QuestTests
 	public void the_last_quest_loads_the_ending()
 	{
 		Game.scene("Restaurant");
-		game_manager.game_state[0] = 15;
+		game_manager.game_state[0] = 16;
 		game_manager.game_state[4] = 70;
 		Game.play("send QuestManager quest_check");
 		talk_through();
 		Game.play("wait 2.1");
 		Assert.Contains("ending", Engine.loaded_scenes);
+		Assert.Equal(17, game_manager.game_state[0]);
 		Game.no_errors();
 	}
 }
