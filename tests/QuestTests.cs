@@ -51,7 +51,7 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void the_maid_quest_hires_the_first_maid_and_opens_the_shop()
+	public void maid_quests_hire_into_the_first_free_slot_and_one_of_two_maids_can_be_dismissed()
 	{
 		Game.scene("Restaurant");
 		game_manager.game_state[0] = 2;
@@ -63,16 +63,9 @@ public class QuestTests
 		Assert.NotNull(GameObject.Find("Canvas/MainPanel/FieldPanel/Meido1"));
 		Game.play("send OperationManager open_operation_panel");
 		Assert.Equal("従業員　1 / 1 人", Game.text("OperationManager/worker_num"));
-	}
 
-	[Fact]
-	public void a_later_maid_reward_takes_the_next_slot_and_one_of_two_maids_can_be_dismissed()
-	{
-		Game.scene("Restaurant");
-		game_manager.game_state[0] = 2;
-		game_manager.game_state[4] = 2;
-		Game.play("send QuestManager quest_check");
-		talk_through();
+		// A later maid reward takes the next slot, and one of two maids can be dismissed.
+		Game.play("send OperationManager close_opr_panel");
 		game_manager.workers[0].Add(new[] { 0, 4, 1 });
 		game_manager.rest_size = 3;
 		game_manager.game_state[0] = 10;
