@@ -21,13 +21,12 @@ namespace UnityEngine.Advertisements
 
 		public static void Initialize(string appId, bool testMode) { isInitialized = true; }
 		public static bool isReady(string zoneId) { return isInitialized; }
-		public static void Show(string zoneId) { Show(zoneId, null); }
 		public static void Show(string zoneId, ShowOptions options)
 		{
 			Console.WriteLine("ad: video " + zoneId);
 			ShowResult result = next_result;
 			next_result = ShowResult.Finished;
-			options?.resultCallback?.Invoke(result);
+			options.resultCallback(result);
 		}
 
 		public static class Banner
