@@ -127,21 +127,21 @@ public class adventure : MonoBehaviour {
 		active_bat ();
 		get_dungeon_date_set ();
 		// Each row of the dungeon table is a comma-split list. Fields 5, 9, 11 and 12 are read as
-		// '.'-separated lists, and they are parsed only when the field contains a '.'. A field
-		// holding a single value with no '.' therefore leaves its list empty.
-		if (dungeon_dates [game_manager.now_depth] [9].Contains (".")) {
+		// '.'-separated lists whenever they are filled, so a single value with no '.' is a list of
+		// one.
+		if (dungeon_dates [game_manager.now_depth] [9] != string.Empty) {
 			string[] can_equip_ids =  dungeon_dates [game_manager.now_depth] [9].Split ('.');
 			foreach (string can_id in can_equip_ids) {
 				can_get_equip_list.Add(int.Parse(can_id));
 			}
 		}
-		if (dungeon_dates [game_manager.now_depth] [12].Contains (".")) {
+		if (dungeon_dates [game_manager.now_depth] [12] != string.Empty) {
 			string[] can_imgs = dungeon_dates [game_manager.now_depth] [12].Split ('.');
 			foreach (string can_id in can_imgs) {
 				dungeon_imgs.Add(can_id);
 			}
 		}
-		if (dungeon_dates [game_manager.now_depth] [11].Contains (".")) {
+		if (dungeon_dates [game_manager.now_depth] [11] != string.Empty) {
 			string[] can_imgs = dungeon_dates [game_manager.now_depth] [11].Split ('.');
 			foreach (string can_id in can_imgs) {
 				can_get_item_list.Add(int.Parse(can_id));
@@ -344,8 +344,8 @@ public class adventure : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Picks three monsters, with repeats allowed, from the depth's field 5. A field containing '.'
-	/// splits into at least two entries, so pop_mons[1] exists.
+	/// Picks three monsters, with repeats allowed, from the depth's field 5, which may hold a
+	/// single id.
 	/// </summary>
 	IEnumerator monster_pop(){
 		game_manager.now_event = true;
@@ -357,9 +357,9 @@ public class adventure : MonoBehaviour {
 			SoundManager.Instance.PlayBGM (2);
 		}
 
-		if (dungeon_dates [game_manager.now_depth] [5].Contains (".")) {
+		if (dungeon_dates [game_manager.now_depth] [5] != string.Empty) {
 			var pop_mons = dungeon_dates [game_manager.now_depth] [5].Split ('.');
-			Debug.Log (pop_mons [1]);
+			Debug.Log (pop_mons [0]);
 			int mo = pop_mons.Length;
 			int[] pop_mons_i =  new []{ int.Parse (pop_mons [UnityEngine.Random.Range (0, mo)]), int.Parse (pop_mons [UnityEngine.Random.Range (0, mo)]), int.Parse (pop_mons [UnityEngine.Random.Range (0, mo)]) };
 			battle_manager.SendMessage ("monster_pop", pop_mons_i);
@@ -460,6 +460,8 @@ public class adventure : MonoBehaviour {
 	/// </summary>
 	string[] boss_check(int rs){
 		int rs_int = rs;
+		// A boss left behind in the last room is gone with it.
+		boss_monster_id = 999;
 		string boss_str = "field78";
 		// Every boss path also needs coin == 0, so a qualifying move meets a boss with a
 		// one-in-five chance.
@@ -699,7 +701,7 @@ public class adventure : MonoBehaviour {
 			} 
 			// One active spot is turned into equipment. The count it had before is taken back so
 			// the HUD totals still match the spots.
-			if (rand == 0 || rand == 2 || rand == 3) {
+			if ((rand == 0 || rand == 2 || rand == 3) && GameObject.FindGameObjectsWithTag ("dungeon_alert").Length > 0) {
 				GameObject[] al_check_equip = GameObject.FindGameObjectsWithTag ("dungeon_alert");
 				List<GameObject> glist = new List<GameObject> ();
 				foreach (GameObject alg in al_check_equip) {
@@ -1072,7 +1074,7 @@ public class adventure : MonoBehaviour {
 		TextAsset doc = Resources.Load ("rest_dungeon") as TextAsset;
 
 		if (doc != null) {
-			string text_preview = doc.text.Replace (System.Environment.NewLine, "\r");
+			string text_preview = doc.text.Replace ("\r\n", "\r").Replace ("\n", "\r");
 			text_preview = text_preview.Trim(new char[] {'\r' });
 			string[] lines = text_preview.Split ('\r');
 			for (int i = 0; i < lines.Length; i++) {

@@ -54,7 +54,7 @@ public class data_manager : MonoBehaviour {
 		List<List<string>> table = new List<List<string>>();
 		TextAsset csv = Resources.Load(name) as TextAsset;
 		if(csv != null){
-			string csv_text = csv.text.Replace(Environment.NewLine, "\r");
+			string csv_text = csv.text.Replace("\r\n", "\r").Replace("\n", "\r");
 			csv_text = csv_text.Trim('\r');
 			foreach(string line in csv_text.Split('\r')){
 				table.Add(new List<string>(line.Split(',')));

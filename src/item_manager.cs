@@ -111,9 +111,9 @@ public class item_manager : MonoBehaviour {
 		// 17/18/19/21 effect data, 20 seal-battle argument, 22 sealed text.
 		TextAsset text = Resources.Load("rest_foods") as TextAsset;
 		if (text != null) {
-			// The platform newline is turned into a single \r so that one Split handles every row,
+			// Every line break (\r\n or \n) is turned into a single \r so that one Split handles every row,
 			// and the Trim keeps a leading or trailing newline from producing an empty row.
-			string replaceLineEndText = text.text.Replace(System.Environment.NewLine, "\r"); //改行文字の統一
+			string replaceLineEndText = text.text.Replace("\r\n", "\r").Replace("\n", "\r"); //改行文字の統一
 			replaceLineEndText = replaceLineEndText.Trim('\r'); //前後の改行を削除
 			string[] date = replaceLineEndText.Split('\r'); // \rでSplit（改行文字の統一で\rのみになっている）
 			foreach (string line in date) {

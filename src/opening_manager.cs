@@ -322,13 +322,13 @@ public class opening_manager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Lines are normalised to \r before splitting so the file can end lines with the platform
-	/// newline or \r; fields split on commas, so a comma inside dialogue shifts the columns.
+	/// Lines are normalised to \r before splitting so the file can end lines with \r\n, \n or
+	/// \r; fields split on commas, so a comma inside dialogue shifts the columns.
 	/// </summary>
 	void get_story_dates (){
 		TextAsset csv = Resources.Load ("rest_story") as TextAsset;
 		if(csv != null){
-			string StringFile = csv.text.Replace (Environment.NewLine, "\r");
+			string StringFile = csv.text.Replace ("\r\n", "\r").Replace ("\n", "\r");
 			StringFile = StringFile.Trim (new Char[]{ '\r' });
 			string[] Lines = StringFile.Split(new char[]{ '\r' });
 

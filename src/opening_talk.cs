@@ -282,9 +282,8 @@ public class opening_talk : MonoBehaviour {
         TextAsset talk_ex = Resources.Load("rest_talk") as TextAsset;
         if(talk_ex != null)
         {
-            // Folds the platform line break into "\r" before splitting; on a platform using "\n" a
-            // file saved with "\r\n" leaves a stray "\r" that the split also breaks on.
-            string talk_text = talk_ex.text.Replace(System.Environment.NewLine, "\r");
+            // Folds each line break, "\r\n" or "\n", into "\r" before splitting.
+            string talk_text = talk_ex.text.Replace("\r\n", "\r").Replace("\n", "\r");
             // Drops leading and trailing breaks so no empty row is added at the end.
             talk_text = talk_text.Trim('\r');
 

@@ -357,7 +357,7 @@ public class operation_manager : MonoBehaviour {
 		TextAsset csv = Resources.Load("rest_foods") as TextAsset;
 		if (csv != null) {
 			//リソースフォルダのcsvファイルから読み込んで、リストに一行ずつ格納する
-			string csv_data = csv.text.Replace(Environment.NewLine, "\r");
+			string csv_data = csv.text.Replace("\r\n", "\r").Replace("\n", "\r");
 			// Trims leading and trailing separators so a trailing newline does not produce an
 			// empty row that would shift nothing but still fail lookups.
 			csv_data = csv_data.Trim('\r');
@@ -511,6 +511,8 @@ public class operation_manager : MonoBehaviour {
 					ts -= 25;
 					coming_rank_set();
 					countup_custmer();
+					// The walking customer has still not ordered.
+					after_order = false;
 					update_count++;
 				}
 			} else {

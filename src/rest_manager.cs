@@ -178,7 +178,7 @@ public class rest_manager : MonoBehaviour {
 		TextAsset csvFile_dungeon = Resources.Load("rest_dungeon") as TextAsset; // csvファイルを格納
 		if (csvFile_dungeon != null) {
 			//ダンジョンの深さクリア条件
-			string csvText_dungeons = csvFile_dungeon.text.Replace(System.Environment.NewLine, "\r");
+			string csvText_dungeons = csvFile_dungeon.text.Replace("\r\n", "\r").Replace("\n", "\r");
 			csvText_dungeons = csvText_dungeons.Trim('\r');
 			string[] csvLines_dungeons = csvText_dungeons.Split('\r');
 			
@@ -589,8 +589,8 @@ public class rest_manager : MonoBehaviour {
 		}
 		/// <summary>
 		/// Hiring fills members[0] first and then members[1]; members[0] &lt;= 7 means the first
-		/// slot holds a real companion and not the 999 empty marker. If both slots are full, the
-		/// second one is overwritten.
+		/// slot holds a real companion and not the 999 empty marker. If both slots are full, nobody
+		/// more is hired.
 		/// </summary>
 		void employ_him(){//雇用ボタンを押した時の処理
 			// can_next is cleared while the single-word popup is showing, and
@@ -612,7 +612,7 @@ public class rest_manager : MonoBehaviour {
 					SoundManager.Instance.PlaySE(35);
 					text_manager.SendMessage("message_pop", "お金が足りません。");
 				}
-				}else if(game_manager.members[0] <= 7) {
+				}else if(game_manager.members[0] <= 7 && game_manager.members[1] == 999) {
 					if(game_manager.golds >= emp_prices[now_character_choice]){
 						game_manager.golds -= emp_prices[now_character_choice];
 						SoundManager.Instance.PlaySE(0);
@@ -732,6 +732,8 @@ public class rest_manager : MonoBehaviour {
 				// slots that are 999.
 				if(now_member_choice == "player" && game_manager.members[1] != 999){//主人公で二人目が存在した場合
 				now_member_choice = "1";select_chara_id = game_manager.members[1];
+				}else if(now_member_choice == "player" && game_manager.members[0] != 999){
+					now_member_choice = "0";select_chara_id = game_manager.members[0];
 				}else if(now_member_choice == "1" && game_manager.members[0] != 999){
 					now_member_choice = "0";select_chara_id = game_manager.members[0];
 				}else if(now_member_choice == "0"){
@@ -745,7 +747,7 @@ public class rest_manager : MonoBehaviour {
 					now_member_choice = "0";select_chara_id = game_manager.members[0];
 				}else if(now_member_choice == "0" && game_manager.members[1] != 999){
 					now_member_choice = "1";select_chara_id = game_manager.members[1];
-				}else if(now_member_choice == "1"){
+				}else if(now_member_choice == "1" || now_member_choice == "0"){
 					now_member_choice = "player";select_chara_id = 8;
 				}
 				status_panel_set();
@@ -1006,7 +1008,7 @@ public class rest_manager : MonoBehaviour {
 
 		TextAsset csvFile_skill = Resources.Load("rest_skills") as TextAsset; // csvファイルを格納
 		if (csvFile_skill != null) {
-			string csvText_skills = csvFile_skill.text.Replace(System.Environment.NewLine, "\r");
+			string csvText_skills = csvFile_skill.text.Replace("\r\n", "\r").Replace("\n", "\r");
 			csvText_skills = csvText_skills.Trim('\r');
 			string[] csvLines_skills = csvText_skills.Split('\r');
 			rest_skill_csv_dates = csvLines_skills;
@@ -1121,8 +1123,7 @@ public class rest_manager : MonoBehaviour {
 			item_manager.SendMessage("get_cook_panel_exp",now_tech_choice.ToString());
 		}
 		/// <summary>
-		/// Unlike the previous handler, this does not request the experience text, so the EXP line
-		/// keeps showing the earlier technique until it is refreshed.
+		/// Cycles 1..4 and wraps from 4 to 1.
 		/// </summary>
 		void next_now_tech_choice(){
 		SoundManager.Instance.PlaySE(0);//効果音
@@ -1133,6 +1134,7 @@ public class rest_manager : MonoBehaviour {
 			}
 			item_manager.SendMessage("put_food_recipe",now_tech_choice.ToString());
 			cook_panel_title.text = tecks_text[now_tech_choice];
+			item_manager.SendMessage("get_cook_panel_exp",now_tech_choice.ToString());
 		}
 
 		void close_cook_panel(){

@@ -29,7 +29,7 @@ public class single_word_manager : MonoBehaviour {
         if (hoge != null) {
       	  // Every line ending becomes '\r' before splitting, so rows split the same way on every
       	  // platform; the trim drops blank rows at the ends.
-      	  string store_aite = hoge.text.Replace(Environment.NewLine, "\r");
+      	  string store_aite = hoge.text.Replace("\r\n", "\r").Replace("\n", "\r");
           store_aite = store_aite.Trim(new char[] { '\r'});
 
           rest_single_word_css_dates = store_aite.Split('\r');

@@ -321,7 +321,7 @@ public class talk_manager : MonoBehaviour {
     void get_talk_dates(){
         var hoge = Resources.Load("rest_talk") as TextAsset;
         if (hoge != null) {
-            string store_aite = hoge.text.Replace(Environment.NewLine, "\r");
+            string store_aite = hoge.text.Replace("\r\n", "\r").Replace("\n", "\r");
             store_aite = store_aite.Trim(new char[] { '\r'});
 
             string[] store_dates = store_aite.Split('\r');

@@ -40,6 +40,30 @@ public class DungeonTests
 	}
 
 	[Fact]
+	public void a_depth_of_single_ids_in_a_table_with_windows_lines_gives_its_item_equipment_and_monster()
+	{
+		Game.scene("Main", (name, text) => Game.windows_lines(name, text.Replace("0.1.2,,21,,1.6.12,,68.69.87.88.97.70,field1.field2.field3", "0,,21,,1,,68,field1")));
+		spot_named("Item", "Equip", "Monster");
+		Game.play("send Dungeon_G/Item get_tap", "wait 1", "send Dungeon_G/Equip get_tap", "wait 1");
+		Assert.Equal(1, game_manager.have_foods[68]);
+		Assert.Equal(1, game_manager.have_equip_box[0][0]);
+		Game.play("send Dungeon_G/Monster get_tap", "wait 1");
+		Assert.Equal(new[] { "スライム", "スライム", "スライム" }, Enumerable.Range(0, 3).Select(i => GameObject.Find("BattleManager/monster_content").transform.GetChild(i).name));
+		Game.no_errors();
+	}
+
+	[Fact]
+	public void a_room_whose_spots_are_all_hidden_has_no_equipment()
+	{
+		Game.scene("Main");
+		game_manager.game_state[0] = 4;
+		for (int n = 1; n <= 3; n++) Resources.register("dungeon/field" + n, Engine.prefab("field" + n));
+		for (int move = 0; move < 100; move++) Game.play("wait 2.6", "send DungeonManager move_next");
+		Assert.Equal(": 0", Game.text("DungeonManager/adate_equip"));
+		Game.no_errors();
+	}
+
+	[Fact]
 	public void each_room_counts_its_spots_and_costs_3_stamina_from_level_10()
 	{
 		Game.scene("Main");

@@ -33,10 +33,28 @@ public static class Game
 		return value;
 	}
 
-	/// <summary>A new game: no objects, a new game's statics, an empty save folder.</summary>
+	static readonly string table_dir = Path.Combine(AppContext.BaseDirectory, "Resources");
+	/// <summary>The tables of src/Resources, by name, from the copy that tests.csproj keeps apart.</summary>
+	static readonly Dictionary<string, string> given_tables = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "given_tables"), "*.csv").ToDictionary(Path.GetFileNameWithoutExtension, File.ReadAllText);
+	/// <summary>True at first too, as an earlier run may have left them changed.</summary>
+	static bool tables_changed = true;
+
+	/// <summary>Until the next fresh(), Resources.Load reads each table as change makes it from its name and text.</summary>
+	public static void change_tables(Func<string, string, string> change)
+	{
+		foreach (var t in given_tables) File.WriteAllText(Path.Combine(table_dir, t.Key + ".csv"), change(t.Key, t.Value));
+		tables_changed = true;
+	}
+
+	/// <summary>A table's text with its lines ended as Windows ends them.</summary>
+	public static string windows_lines(string name, string text) { return text.Replace("\r\n", "\n").Replace("\n", "\r\n"); }
+
+	/// <summary>A new game: no objects, a new game's statics, an empty save folder, the tables as given.</summary>
 	public static void fresh()
 	{
 		Engine.reset();
+		if (tables_changed) change_tables((name, text) => text);
+		tables_changed = false;
 		foreach (var f in statics) f.SetValue(null, copy(new_game[f.Name]));
 		game_manager.buddys = new[] { game_manager.buddy0, game_manager.buddy1, game_manager.buddy2, game_manager.buddy3,
 			game_manager.buddy4, game_manager.buddy5, game_manager.buddy6, game_manager.buddy7, game_manager.player };
@@ -55,10 +73,11 @@ public static class Game
 		Engine.load_scene_now(scene);
 	}
 
-	/// <summary>A new game with the named scene loaded as the player builds it, and one frame run.</summary>
-	public static void scene(string name)
+	/// <summary>A new game with the named scene loaded as the player builds it, and one frame run; tables, if given, changes the tables first.</summary>
+	public static void scene(string name, Func<string, string, string> tables = null)
 	{
 		fresh();
+		if (tables != null) change_tables(tables);
 		Engine.load_scene_now(name);
 		Engine.frame();
 	}

@@ -88,7 +88,7 @@ public class RestaurantTests
 	}
 
 	[Fact]
-	public void hiring_fills_the_first_slot_then_the_second_and_takes_the_price()
+	public void hiring_fills_the_first_slot_then_the_second_and_takes_the_price_and_a_third_is_refused()
 	{
 		Game.scene("Restaurant");
 		game_manager.game_state[0] = 2;
@@ -102,6 +102,24 @@ public class RestaurantTests
 		Assert.Equal(new[] { 1, 0 }, game_manager.members);
 		Assert.Equal(50, game_manager.golds);
 		Assert.Equal("ガルド", Game.text("RestManager/buddy2_panel_name"));
+		game_manager.member_slect[2] = 2;
+		game_manager.golds = 1000;
+		Game.play("wait 1", "send RestManager next_now_chara_choice", "send RestManager next_now_chara_choice", "send RestManager employ_him");
+		Assert.Equal(new[] { 1, 0 }, game_manager.members);
+		Assert.Equal(1000, game_manager.golds);
+	}
+
+	[Fact]
+	public void the_restaurants_tables_with_windows_lines_read_as_the_same_rows()
+	{
+		Game.scene("Restaurant", Game.windows_lines);
+		game_manager.game_state[0] = 2;
+		Game.play("send RestManager open_dep_panel");
+		Assert.Equal("monsters/1", GameObject.Find("depature_panel/Monsters/Image2").GetComponent<UnityEngine.UI.Image>().sprite.name);
+		Game.play("send RestManager open_employ_panel", "send ItemManager recipe_check 2");
+		Assert.Equal("剛腕", Game.text("RestManager/employ_panel_skill1"));
+		Assert.Equal("焼きりんご", Game.text("enf_panel/Title"));
+		Game.no_errors();
 	}
 
 	[Fact]

@@ -6,10 +6,10 @@ using Xunit;
 /// <summary>The shop: maids, dish sets, customers, slimes, bonuses and the guide.</summary>
 public class ShopTests
 {
-	/// <summary>The restaurant at stage 3 with one maid of the given rank (no sets) and tea developed.</summary>
-	static void shop(int rank = 1)
+	/// <summary>The restaurant at stage 3 with one maid of the given rank (no sets) and tea developed, its tables changed as given.</summary>
+	static void shop(int rank = 1, Func<string, string, string> tables = null)
 	{
-		Game.scene("Restaurant");
+		Game.scene("Restaurant", tables);
 		game_manager.game_state[0] = 3;
 		game_manager.game_state[4] = 3;
 		game_manager.workers_rank[0] = rank;
@@ -75,10 +75,12 @@ public class ShopTests
 		Assert.Equal(360, game_manager.golds);
 	}
 
-	[Fact]
-	public void serving_takes_the_exact_rank_then_a_higher_one_and_removes_an_emptied_set()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void serving_takes_the_exact_rank_then_a_higher_one_and_removes_an_emptied_set(bool windows_lines)
 	{
-		shop(3);
+		shop(3, windows_lines ? Game.windows_lines : null);
 		game_manager.workers[0].Add(new[] { 10, 5, 4 });
 		game_manager.workers[0].Add(new[] { 0, 1, 1 });
 		Game.play("send OperationManager count_recipe_and_bgm");
@@ -90,6 +92,7 @@ public class ShopTests
 		Game.play("wait 0.02");
 		Assert.Equal(new[] { 10, 4, 4 }, game_manager.workers[0][0]);
 		Assert.Equal(1, game_manager.custmer_satisfaction);
+		Assert.Equal(300 + 30 + 90, game_manager.golds);
 	}
 
 	[Fact]

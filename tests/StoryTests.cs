@@ -7,10 +7,12 @@ public class StoryTests
 {
 	static bool attacked(string walker) { var go = GameObject.Find(walker); return go != null && go.GetComponent<Animator>().triggers.Contains("atk"); }
 
-	[Fact]
-	public void the_opening_runs_from_its_first_tap_to_the_credits()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void the_opening_runs_from_its_first_tap_to_the_credits(bool windows_lines)
 	{
-		Game.scene("opening");
+		Game.scene("opening", windows_lines ? Game.windows_lines : null);
 		Game.play("tap", "wait 15");
 		Assert.EndsWith("一つの奇策を採用する事にした。", Game.text("story_panel/story_text"));
 		Game.play("tap", "tap");

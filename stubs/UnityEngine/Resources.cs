@@ -36,7 +36,7 @@ namespace UnityEngine
 		public static Object Load(string path)
 		{
 			string file = table_file(path);
-			if (file != null) return new TextAsset { name = path, text = File.ReadAllText(file).Replace("\r\n", "\n").Replace("\n", Environment.NewLine) };
+			if (file != null) return new TextAsset { name = path, text = File.ReadAllText(file) };
 			if (prefabs.TryGetValue(path, out var prefab)) return prefab;
 			int slash = path.LastIndexOf('/');
 			if (slash > 0 && prefabs.TryGetValue(path.Substring(0, slash), out prefab)) return prefab;
