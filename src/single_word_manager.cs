@@ -15,7 +15,7 @@ public class single_word_manager : MonoBehaviour {
     public Text word_text;
     public Image actor_img;
 
-    string[] rest_single_word_css_dates;
+    string[] rest_single_word_csv_dates;
 
     private List<List<string>> single_word_dates=new List<List<string>>();
     /// <summary>
@@ -25,20 +25,20 @@ public class single_word_manager : MonoBehaviour {
     private string[] have_folder_img = {"0","1","2","3","4","5","6","7","15","27","player","119"};
 
 	void Start () {
-        var hoge = Resources.Load("rest_singleword") as TextAsset;
-        if (hoge != null) {
+        var csv = Resources.Load("rest_singleword") as TextAsset;
+        if (csv != null) {
       	  // Every line ending becomes '\r' before splitting, so rows split the same way on every
       	  // platform; the trim drops blank rows at the ends.
-      	  string store_aite = hoge.text.Replace("\r\n", "\r").Replace("\n", "\r");
-          store_aite = store_aite.Trim(new char[] { '\r'});
+      	  string csv_text = csv.text.Replace("\r\n", "\r").Replace("\n", "\r");
+          csv_text = csv_text.Trim(new char[] { '\r'});
 
-          rest_single_word_css_dates = store_aite.Split('\r');
+          rest_single_word_csv_dates = csv_text.Split('\r');
 
-          foreach (string stemp_turn in rest_single_word_css_dates) {
+          foreach (string line in rest_single_word_csv_dates) {
             // Plain comma split with no quoting, so line text must not contain commas or the
             // columns shift.
-            string[] person_inventory = stemp_turn.Split(',');
-            var list = new List<string>(person_inventory);
+            string[] cells = line.Split(',');
+            var list = new List<string>(cells);
 
             single_word_dates.Add(list);
           }

@@ -319,16 +319,16 @@ public class talk_manager : MonoBehaviour {
     }
 
     void get_talk_dates(){
-        var hoge = Resources.Load("rest_talk") as TextAsset;
-        if (hoge != null) {
-            string store_aite = hoge.text.Replace("\r\n", "\r").Replace("\n", "\r");
-            store_aite = store_aite.Trim(new char[] { '\r'});
+        var csv = Resources.Load("rest_talk") as TextAsset;
+        if (csv != null) {
+            string csv_text = csv.text.Replace("\r\n", "\r").Replace("\n", "\r");
+            csv_text = csv_text.Trim(new char[] { '\r'});
 
-            string[] store_dates = store_aite.Split('\r');
+            string[] lines = csv_text.Split('\r');
 
-            foreach (string stemp_turn in store_dates) {
-                string[] person_inventory = stemp_turn.Split(',');
-                var list = new List<string>(person_inventory);
+            foreach (string line in lines) {
+                string[] cells = line.Split(',');
+                var list = new List<string>(cells);
 
                 talk_dates.Add(list);
             }
