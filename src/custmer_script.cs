@@ -25,7 +25,7 @@ public class custmer_script : MonoBehaviour {
 	void popup_emo(){
 		
 		var childPrefab = Resources.Load ("emo/emo14") as GameObject;
-		var child = (GameObject)Instantiate (childPrefab) as GameObject;
+		var child = Instantiate (childPrefab);
 		child.name = "emo";
 		child.transform.SetParent (custmer.transform,false);
 		putemo = child;
@@ -40,7 +40,7 @@ public class custmer_script : MonoBehaviour {
 		// Each bubble replaces the one before, so at most one "emo" child exists at a time.
 		Destroy(putemo);
 		var childPrefab = Resources.Load ("emo/emo5") as GameObject;
-		var child = (GameObject)Instantiate (childPrefab) as GameObject;
+		var child = Instantiate (childPrefab);
 		child.name = "emo";
 		putemo = child;
 		child.transform.SetParent (custmer.transform,false);
@@ -48,7 +48,7 @@ public class custmer_script : MonoBehaviour {
 	void third_emo(){
 		Destroy(putemo);
 		var childPrefab = Resources.Load ("emo/emo12") as GameObject;
-		var child = (GameObject)Instantiate (childPrefab) as GameObject;
+		var child = Instantiate (childPrefab);
 		child.name = "emo";
 		putemo = child;
 		child.transform.SetParent (custmer.transform,false);
@@ -66,7 +66,7 @@ public class custmer_script : MonoBehaviour {
 		}
 		
 		var childPrefab = Resources.Load (pop_emo_pref) as GameObject;
-		var child = (GameObject)Instantiate (childPrefab) as GameObject;
+		var child = Instantiate (childPrefab);
 		child.name = "emo";
 		putemo = child;
 		child.transform.SetParent (custmer.transform,false);

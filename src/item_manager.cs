@@ -241,7 +241,7 @@ public class item_manager : MonoBehaviour {
 			if (foo > 0 && k >= 68) {
 				//			Instantiateでゲームオブジェクトをシーンに出現させます。
 				//			初期化したいゲームオブジェクトprefabをしてしたい場所にコピーを追加できます。つまり複製です。
-				var material = (RectTransform)Instantiate (material_pref);
+				var material = Instantiate (material_pref);
 				material.name = k.ToString ();
 				material.transform.SetParent (material_content.transform, false);
 				var name2 = material.GetComponentInChildren<Text> ( );
@@ -410,7 +410,7 @@ public class item_manager : MonoBehaviour {
 			if (foo > 0 && k <= 67) {
 				//			Instantiateでゲームオブジェクトをシーンに出現させます。
 				//			初期化したいゲームオブジェクトprefabをしてしたい場所にコピーを追加できます。つまり複製です。
-				var recipe = (RectTransform)Instantiate (battle_food);
+				var recipe = Instantiate (battle_food);
 				recipe.name = k.ToString ();
 				recipe.transform.SetParent (battle_food_content.transform, false);
 				var name = recipe.GetComponentInChildren<Text> ( );
@@ -499,7 +499,7 @@ public class item_manager : MonoBehaviour {
 			j++;
 		}
 		foreach (List<string> sortdata in sortrecipe) {
-			var recipe = (RectTransform)Instantiate (recipe_pref);
+			var recipe = Instantiate (recipe_pref);
 
 			recipe.name = sortdata [0];
 			// The prefab script needs this manager to report which recipe was picked.
@@ -855,7 +855,7 @@ public class item_manager : MonoBehaviour {
 		}
 		if (sortrecipe.Count > 0) {
 			foreach (List<string> sortdata in sortrecipe) {
-				var recipe = (RectTransform)Instantiate (worker_recipe_agree);
+				var recipe = Instantiate (worker_recipe_agree);
 
 				// The entry name carries "workerId.recipeId", which is the input worker_recipe_add
 				// expects.

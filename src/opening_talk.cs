@@ -158,7 +158,7 @@ public class opening_talk : MonoBehaviour {
             {
                 // Column 1 holds the story id; rows keep their file order, which becomes the
                 // speaking order.
-                if (talk[1] == story[0].ToString(string.Empty))
+                if (talk[1] == story[0].ToString())
                 {
                     talk_date.Add(talk);
                 }
@@ -227,7 +227,7 @@ public class opening_talk : MonoBehaviour {
 
             foreach (List<string> talk in talk_dates)
             {
-                if (talk[1] == friend_story[0].ToString(string.Empty))
+                if (talk[1] == friend_story[0].ToString())
                 {
                     talk_date.Add(talk);
                 }

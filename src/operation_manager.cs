@@ -483,7 +483,7 @@ public class operation_manager : MonoBehaviour {
 		}
 		// Survey progress as a percentage of the target for the deepest stratum, capped at 100;
 		// can_stratum values must be 1..16 or survey_points is indexed out of range.
-		int st_rate = (int)(((float)game_manager.now_srv_point / (float)survey_points[max_stratum - 1]) * 100f);
+		int st_rate = (int)(((float)game_manager.now_srv_point / survey_points[max_stratum - 1]) * 100f);
 		if (st_rate > 100) {
 			st_rate = 100;
 		}
@@ -541,7 +541,7 @@ public class operation_manager : MonoBehaviour {
 		coming_custmer_now = true;
 		coming_rank_set();
 		GameObject tempCustmerWalk =
-				Instantiate(walking_custmer) as GameObject;
+				Instantiate(walking_custmer);
 		tempCustmerWalk.transform.SetParent(now_rest_field.transform, false);
 		tempCustmerWalk.name = "CustmerWalk";
 		int tempPrefNum = UnityEngine.Random.Range(0, 2);
@@ -761,7 +761,7 @@ public class operation_manager : MonoBehaviour {
 				max_stratum = stratum;
 			}
 		}
-		int st_rate = (int)(((float)game_manager.now_srv_point / (float)survey_points[max_stratum - 1]) * 100f);
+		int st_rate = (int)(((float)game_manager.now_srv_point / survey_points[max_stratum - 1]) * 100f);
 		if (st_rate > 100) {
 			st_rate = 100;
 		}
@@ -814,7 +814,7 @@ public class operation_manager : MonoBehaviour {
 						rank_sum = rank_sum + rank * stratum;
 						ranked_custmer = ranked_custmer + stratum;
 					}
-					float ave_rank = (float)rank_sum / (float)ranked_custmer;
+					float ave_rank = (float)rank_sum / ranked_custmer;
 					operation_panel_rank.text = ave_rank.ToString("F2") + "ランク";
 				} else {
 					operation_panel_rank.text = "ランク無し";
@@ -935,7 +935,7 @@ public class operation_manager : MonoBehaviour {
 					}
 				}
 				survey_stratum.text = "開拓階層 : " + max_stratum.ToString() + "階";
-				int st_rate = (int)(((float)game_manager.now_srv_point / (float)survey_points[max_stratum - 1]) * 100f);
+				int st_rate = (int)(((float)game_manager.now_srv_point / survey_points[max_stratum - 1]) * 100f);
 				if (st_rate > 100) {
 					st_rate = 100;
 				}
@@ -1303,7 +1303,7 @@ public class operation_manager : MonoBehaviour {
 	void worker_pop(int rank) {
 		if (meidos[0] == 999) {
 			GameObject tempMeido1 =
-					Instantiate(meido1) as GameObject;
+					Instantiate(meido1);
 			tempMeido1.transform.SetParent(now_rest_field.transform, false);
 			tempMeido1.name = "Meido1";
 			GameObject tempMeido =
@@ -1314,7 +1314,7 @@ public class operation_manager : MonoBehaviour {
 			meidos[0] = rank;
 		} else if (meidos[1] == 999) {
 			GameObject tempMeido1 =
-					Instantiate(meido2) as GameObject;
+					Instantiate(meido2);
 			tempMeido1.transform.SetParent(now_rest_field.transform, false);
 			tempMeido1.name = "Meido2";
 			GameObject tempMeido =
@@ -1325,7 +1325,7 @@ public class operation_manager : MonoBehaviour {
 			tempMeido1.SendMessage("first_time_instance");
 		} else if (meidos[2] == 999) {
 			GameObject tempMeido1 =
-					Instantiate(meido3) as GameObject;
+					Instantiate(meido3);
 			tempMeido1.transform.SetParent(now_rest_field.transform, false);
 			tempMeido1.name = "Meido3";
 			GameObject tempMeido =
@@ -1477,7 +1477,7 @@ public class operation_manager : MonoBehaviour {
 				RectTransform get_Toggles = Instantiate(battle_food);
 				get_Toggles.name = food_num.ToString();
 				get_Toggles.SetParent(battle_food_content.transform, false);
-				Text toggletext = ((Text)get_Toggles.GetComponentInChildren(typeof(Text)));
+				Text toggletext = get_Toggles.GetComponentInChildren<Text>();
 				toggletext.text = food_dates[food_num][1];
 				get_Toggles.transform.Find("Itemimg").gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("foods/" + food_num.ToString());
 				get_Toggles.transform.Find("num").gameObject.SetActive(false);
@@ -1509,7 +1509,7 @@ public class operation_manager : MonoBehaviour {
 				RectTransform get_Toggles = Instantiate(battle_food);
 				get_Toggles.name = food_num.ToString();
 				get_Toggles.SetParent(battle_food_content.transform, false);
-				Text toggletext = ((Text)get_Toggles.GetComponentInChildren(typeof(Text)));
+				Text toggletext = get_Toggles.GetComponentInChildren<Text>();
 				toggletext.text = food_dates[food_num][1];
 				get_Toggles.transform.Find("Itemimg").gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("foods/" + food_num.ToString());
 				get_Toggles.transform.Find("num").gameObject.SetActive(false);
@@ -1536,7 +1536,7 @@ public class operation_manager : MonoBehaviour {
 				get_Toggles.name = food_num.ToString();
 				get_Toggles.SetParent(battle_food_content.transform, false);
 				//Textの方に料理名を入れる
-				Text toggletext = ((Text)get_Toggles.GetComponentInChildren(typeof(Text)));
+				Text toggletext = get_Toggles.GetComponentInChildren<Text>();
 				toggletext.text = food_dates[food_num][1];
 				//料理アイコンの設定
 				get_Toggles.transform.Find("Itemimg").gameObject.GetComponent<Image>().sprite =

@@ -31,12 +31,12 @@ public class touch_monster : MonoBehaviour {
 				if(name == "Item"){
 					GameObject pop_ef=Instantiate(pop_item_effect);
 					pop_ef.transform.SetParent(this.transform,false);
-					pop_ef.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("foods/"+ game_manager.getitem_id) as Sprite;
+					pop_ef.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("foods/"+ game_manager.getitem_id);
 				}
 				if(name == "Equip"){
 					GameObject pop_ef=Instantiate(pop_equip_effect);
 					pop_ef.transform.SetParent(this.transform,false);
-					pop_ef.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("equips/"+ game_manager.getitem_id) as Sprite;
+					pop_ef.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("equips/"+ game_manager.getitem_id);
 				}
 				StartCoroutine("destroy_this");
 			}
