@@ -632,93 +632,93 @@ public class operation_manager : MonoBehaviour {
 		}
 		// Survey points gained are rank times a random 3..7; e.g. rank 4 gives 12 to 28.
 		game_manager.now_srv_point = game_manager.now_srv_point + coming_rank * UnityEngine.Random.Range(3, 8);
-		int rank_up_get = 999;
-		int get_meido_rank = 999;
-		int getworker = 999;
-		int getrecipe = 0;
+		int served_rank = 999;
+		int served_recipe = 999;
+		int empty_set = 999;
+		int set_index = 0;
 		// Each set is {recipe id, servings left, recipe rank}. A set whose count reaches 0 is
 		// removed after the inner loop, since removing inside the foreach would invalidate it.
 		foreach (List<int[]> current_worker in game_manager.workers) {
 			if (current_worker.Count != 0) {
-				getrecipe = 0;
+				set_index = 0;
 				foreach (int[] current_recipe in current_worker) {
 					if (current_recipe[2] == coming_rank) {
 						current_recipe[1]--;
-						rank_up_get = current_recipe[2];
-						get_meido_rank = current_recipe[0];
+						served_rank = current_recipe[2];
+						served_recipe = current_recipe[0];
 						if (current_recipe[1] == 0) {
-							getworker = getrecipe;
+							empty_set = set_index;
 						}
 						break;
 					}
-					getrecipe++;
+					set_index++;
 				}
-				if (getworker != 999) {
-					current_worker.RemoveAt(getworker);
+				if (empty_set != 999) {
+					current_worker.RemoveAt(empty_set);
 				}
 			}
-			if (get_meido_rank != 999) {
+			if (served_recipe != 999) {
 				break;
 			}
 		}
 
 		// No exact-rank set exists; serve from a set ranked above the customer.
-		if (rank_up_get == 999) {
+		if (served_rank == 999) {
 			foreach (List<int[]> current_worker in game_manager.workers) {
 				if (current_worker.Count != 0) {
-					getrecipe = 0;
+					set_index = 0;
 					foreach (int[] current_recipe in current_worker) {
 						if (current_recipe[2] > coming_rank) {
 							current_recipe[1]--;
-							get_meido_rank = current_recipe[0];
-							rank_up_get = current_recipe[2];
+							served_recipe = current_recipe[0];
+							served_rank = current_recipe[2];
 							if (current_recipe[1] == 0) {
-								getworker = getrecipe;
+								empty_set = set_index;
 							}
 							break;
 						}
-						getrecipe++;
+						set_index++;
 					}
-					if (getworker != 999) {
-						current_worker.RemoveAt(getworker);
+					if (empty_set != 999) {
+						current_worker.RemoveAt(empty_set);
 					}
 				}
-				if (get_meido_rank != 999) {
+				if (served_recipe != 999) {
 					break;
 				}
 
 			}
 		}
 		// Still nothing; serve from a set ranked below the customer.
-		if (rank_up_get == 999) {
+		if (served_rank == 999) {
 			foreach (List<int[]> current_worker in game_manager.workers) {
 				if (current_worker.Count != 0) {
-					getrecipe = 0;
+					set_index = 0;
 					foreach (int[] current_recipe in current_worker) {
 						if (current_recipe[2] < coming_rank) {
 							current_recipe[1]--;
-							rank_up_get = current_recipe[2];
-							get_meido_rank = current_recipe[0];
+							served_rank = current_recipe[2];
+							served_recipe = current_recipe[0];
 							if (current_recipe[1] == 0) {
-								getworker = getrecipe;
+								empty_set = set_index;
 							}
 							break;
 						}
-						getrecipe++;
+						set_index++;
 					}
-					if (getworker != 999) {
-						current_worker.RemoveAt(getworker);
+					if (empty_set != 999) {
+						current_worker.RemoveAt(empty_set);
 					}
 				}
-				if (get_meido_rank != 999) {
+				if (served_recipe != 999) {
 					break;
 				}
 
 			}
 		}
 
-		Debug.Log("recipe_rank" + rank_up_get.ToString());
-		if (get_meido_rank == 999)
+		Debug.Log("recipe_rank" + served_rank.ToString());
+		if (served_recipe == 999)
 		{
 			Debug.Log("warning");
 		}
@@ -726,17 +726,17 @@ public class operation_manager : MonoBehaviour {
 		game_manager.custmer_satisfaction = 0;
 		// Exact match: 50% chance of +1 reputation. Lower-rank dish: 50% chance of -1. Higher-rank
 		// dish: always +1. custmer_satisfaction records 1 for a rise, 2 for a drop, 0 otherwise.
-		if (coming_rank == rank_up_get) {
+		if (coming_rank == served_rank) {
 			if (UnityEngine.Random.Range(0, 2) == 0) {
 				game_manager.reputation++;
 				game_manager.custmer_satisfaction = 1;
 			}
-		} else if (coming_rank > rank_up_get) {
+		} else if (coming_rank > served_rank) {
 			if (UnityEngine.Random.Range(0, 2) == 0) {
 				game_manager.reputation--;
 				game_manager.custmer_satisfaction = 2;
 			}
-		} else if (coming_rank < rank_up_get) {
+		} else if (coming_rank < served_rank) {
 			game_manager.reputation++;
 			game_manager.custmer_satisfaction = 1;
 		}
@@ -746,9 +746,9 @@ public class operation_manager : MonoBehaviour {
 			game_manager.reputation = 100;
 		}
 
-		// get_meido_rank holds the served recipe id (set element 0), so this is that dish's sale
-		// price. If no set was found it stays 999 and this lookup needs that row.
-		int add_gold = int.Parse(food_dates[get_meido_rank][4]);//レシピの販売価格
+		// The served dish's sale price. If no set was found served_recipe stays 999 and this
+		// lookup needs that row.
+		int add_gold = int.Parse(food_dates[served_recipe][4]);//レシピの販売価格
 		game_manager.golds = game_manager.golds + add_gold;
 		// Gold is capped at 999999 to fit the display.
 		if (game_manager.golds >= 999999) {
@@ -809,10 +809,10 @@ public class operation_manager : MonoBehaviour {
 				// i+1. E.g. 2 customers in bucket 0 and 1 in bucket 1 give (1*2 + 2*1)/3 = 1.33.
 				// allcoming above zero keeps the divisor nonzero.
 				if (game_manager.allcoming >= 1) { //リセット稼働時のエラー防止
-					foreach (int stratum in game_manager.survey_ad) {
+					foreach (int custmers in game_manager.survey_ad) {
 						rank++;
-						rank_sum = rank_sum + rank * stratum;
-						ranked_custmer = ranked_custmer + stratum;
+						rank_sum = rank_sum + rank * custmers;
+						ranked_custmer = ranked_custmer + custmers;
 					}
 					float ave_rank = (float)rank_sum / ranked_custmer;
 					operation_panel_rank.text = ave_rank.ToString("F2") + "ランク";
@@ -829,14 +829,14 @@ public class operation_manager : MonoBehaviour {
 				int now_worker = game_manager.workers.Count;
 				worker_num.text = "従業員　" + now_worker.ToString() + " / " + max_worker.ToString() + " 人";
 				allcoming_num.text = game_manager.allcoming.ToString() + "人";
-				int collect_mates = 0;
-				foreach (int mate in game_manager.can_recipe) {
-					if (mate > 0) {
-						collect_mates++;
+				int collect_recipes = 0;
+				foreach (int recipe in game_manager.can_recipe) {
+					if (recipe > 0) {
+						collect_recipes++;
 					}
 				}
 				// 66 is the fixed total shown for the recipe collection.
-				operation_panel_complete.text = "レシピ数 : " + collect_mates.ToString() + "/" + 66;
+				operation_panel_complete.text = "レシピ数 : " + collect_recipes.ToString() + "/" + 66;
 				//従業員の設定
 				worker1.SetActive(true);
 				worker1.GetComponent<Image>().sprite = Resources.Load<Sprite>("workerimg/" + game_manager.workers_rank[0].ToString());
@@ -907,8 +907,8 @@ public class operation_manager : MonoBehaviour {
 
 						if (current_worker.Count != 0) {
 							int current_num = 1;
-							foreach (int[] setset in current_worker) {
-								opr_panel_info.transform.Find("have_recipe" + current_num.ToString() + "/recipe").gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("foods/" + setset[0].ToString());
+							foreach (int[] recipe_set in current_worker) {
+								opr_panel_info.transform.Find("have_recipe" + current_num.ToString() + "/recipe").gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("foods/" + recipe_set[0].ToString());
 								current_num++;
 							}
 						}
@@ -919,8 +919,8 @@ public class operation_manager : MonoBehaviour {
 
 						if (current_worker.Count != 0) {
 							int current_num = 1;
-							foreach (int[] setset in current_worker) {
-								opr_panel_info.transform.Find("have_recipe" + current_num.ToString() + "/recipe").gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("foods/" + setset[0].ToString());
+							foreach (int[] recipe_set in current_worker) {
+								opr_panel_info.transform.Find("have_recipe" + current_num.ToString() + "/recipe").gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("foods/" + recipe_set[0].ToString());
 								current_num++;
 							}
 						}
