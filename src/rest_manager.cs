@@ -162,13 +162,13 @@ public class rest_manager : MonoBehaviour {
 		equip_manager.SendMessage("first_equip_data");
 //主人公の現在選択されているキャラを変更する
 
-			foreach(int rand in game_manager.member_slect){
+			foreach(int member in game_manager.member_slect){
 				// Picks the smallest entry of member_slect that is not 999 and no larger than the
 				// current value. Since now_character_choice starts at 0, only a 0 entry can change
 				// it, so in practice it stays 0.
-				if(now_character_choice >= rand ){
-					if(rand != 999){
-						now_character_choice = rand;
+				if(now_character_choice >= member ){
+					if(member != 999){
+						now_character_choice = member;
 					}
 				}
 
@@ -244,15 +244,15 @@ public class rest_manager : MonoBehaviour {
 	void check_new_material(){
 
 
-		int numkeep = 0;int setnum=0;
-		foreach(int rand in game_manager.have_foods){
-			if(numkeep >= 68){
-				if(rand>0){
-					game_manager.collect_mat[setnum] = 1;
+		int food_id = 0;int mat_id=0;
+		foreach(int have in game_manager.have_foods){
+			if(food_id >= 68){
+				if(have>0){
+					game_manager.collect_mat[mat_id] = 1;
 				}
-				setnum++;
+				mat_id++;
 			}
-			numkeep++;
+			food_id++;
 		}
 	}
 
@@ -300,8 +300,8 @@ public class rest_manager : MonoBehaviour {
 
 		int count = 0;
 		int collected = 0;
-		foreach(int rand in game_manager.can_recipe){
-			if(rand >= 1){
+		foreach(int flag in game_manager.can_recipe){
+			if(flag >= 1){
 				collected +=1;
 			}
 			count+=1;
@@ -310,8 +310,8 @@ public class rest_manager : MonoBehaviour {
 
 		 count = 0;
 		 collected = 0;
-		foreach(int rand in game_manager.collect_mat){
-			if(rand >= 1){
+		foreach(int flag in game_manager.collect_mat){
+			if(flag >= 1){
 				collected +=1;
 			}
 			count+=1;
@@ -320,8 +320,8 @@ public class rest_manager : MonoBehaviour {
 
 		count = 0;
 		collected = 0;
-		foreach(int rand in game_manager.collect_eq){
-			if(rand >= 1){
+		foreach(int flag in game_manager.collect_eq){
+			if(flag >= 1){
 				collected +=1;
 			}
 			count+=1;
@@ -330,8 +330,8 @@ public class rest_manager : MonoBehaviour {
 
 		count = 0;
 		collected = 0;
-		foreach(int rand in game_manager.member_slect){	
-			if(rand < 999){
+		foreach(int member in game_manager.member_slect){	
+			if(member < 999){
 				collected +=1;
 			}
 			count+=1;
@@ -430,25 +430,25 @@ public class rest_manager : MonoBehaviour {
 			// Old floor buttons are found by tag and destroyed before rebuilding, so every
 			// instance of stratum_pre must carry the "stratums" tag or duplicates pile up. Destroy
 			// is deferred to the end of the frame, so old and new buttons coexist for that frame.
-			GameObject[] hogessr = GameObject.FindGameObjectsWithTag("stratums");
-			foreach (GameObject child in hogessr){
+			GameObject[] old_stratums = GameObject.FindGameObjectsWithTag("stratums");
+			foreach (GameObject child in old_stratums){
 				Destroy(child.gameObject);
 			}
 					// A button is made for every positive entry of can_stratum; the entry's value
 					// is both the floor number shown and the object name, which
 					// update_now_depth_choice later parses back.
-					foreach(int rand in 	game_manager.can_stratum){
-						if(rand > 0){
-							RectTransform prefab;
-							prefab = Instantiate(stratum_pre);
-							prefab.name = rand.ToString();
-							prefab.SetParent(stratum_content.transform,false);
-							var setting = prefab.GetComponent<Text>();
-							setting.text = rand.ToString()+"階";
+					foreach(int stratum in 	game_manager.can_stratum){
+						if(stratum > 0){
+							RectTransform stratum_button;
+							stratum_button = Instantiate(stratum_pre);
+							stratum_button.name = stratum.ToString();
+							stratum_button.SetParent(stratum_content.transform,false);
+							var stratum_text = stratum_button.GetComponent<Text>();
+							stratum_text.text = stratum.ToString()+"階";
 
 							//タッチしている時の効果。現在のスクロールのパネルなのかを見る。
-							if(rand == now_depth_choice){
-									prefab.transform.Find("this_img").gameObject.SetActive(true);
+							if(stratum == now_depth_choice){
+									stratum_button.transform.Find("this_img").gameObject.SetActive(true);
 
 							}
 						}
@@ -466,14 +466,14 @@ public class rest_manager : MonoBehaviour {
 				depature_panel.transform.Find("Monsters/Image4").gameObject.SetActive(true);
 			}
 		
-			int nr = 1;
-			// The list is split a second time here; nr counts slots from 1 so the names match the
+			int monster_slot = 1;
+			// The list is split a second time here; monster_slot counts from 1 so the names match the
 			// child objects Image1..Image4.
-			foreach(string myrand2 in dungeon_dates[now_depth_choice][5].Split ('.')){
-				if(nr <= 4){
-					depature_panel.transform.Find("Monsters/Image"+nr.ToString()).gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("monsters/"+myrand2)	;//階層次第でイラストが変わる
+			foreach(string monster_img in dungeon_dates[now_depth_choice][5].Split ('.')){
+				if(monster_slot <= 4){
+					depature_panel.transform.Find("Monsters/Image"+monster_slot.ToString()).gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("monsters/"+monster_img)	;//階層次第でイラストが変わる
 				}
-				nr+=1;
+				monster_slot+=1;
 			}	
 
 			if(dungeon_monsters.Length == 3){
@@ -490,12 +490,12 @@ public class rest_manager : MonoBehaviour {
 				depature_panel.transform.Find("Items/Image4").gameObject.SetActive(true);
 			}
 			
-			int ling = 1;
-			foreach(string myrand2 in dungeon_dates[now_depth_choice][11].Split ('.')){
-				if(ling <= 4){
-					depature_panel.transform.Find("Items/Image"+ling.ToString()).gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("foods/"+myrand2)	;//階層次第でイラストが変わる
+			int item_slot = 1;
+			foreach(string item_img in dungeon_dates[now_depth_choice][11].Split ('.')){
+				if(item_slot <= 4){
+					depature_panel.transform.Find("Items/Image"+item_slot.ToString()).gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("foods/"+item_img)	;//階層次第でイラストが変わる
 				}
-				ling +=1;
+				item_slot +=1;
 			}
 			
 			depature_stamina.text = game_manager.game_state[1].ToString()+ " / "+game_manager.game_state[2].ToString() ;//階層選択のスタミナゲか
@@ -685,8 +685,8 @@ public class rest_manager : MonoBehaviour {
 			// floor 1 is always open and higher floors are listed as their own numbers. With
 			// can_stratum = {1,2,3,0} the maximum is 3.
 			int can_max_depth = 1;
-			foreach(int rand in game_manager.can_stratum){
-				if(rand > 1){
+			foreach(int stratum in game_manager.can_stratum){
+				if(stratum > 1){
 				can_max_depth +=1;
 				}
 			}
@@ -779,16 +779,16 @@ public class rest_manager : MonoBehaviour {
 					
 				}
 				
-			string employ_panel_status_text1 = "LV:"+game_manager.buddys[choice][1].ToString() //ステータス１段目
+			string status_panel_status_text1 = "LV:"+game_manager.buddys[choice][1].ToString() //ステータス１段目
 					+ " HP:"+game_manager.buddys[choice][9].ToString()
 					+ " SP:"+game_manager.buddys[choice][13].ToString();
 
-			status_panel_status1.text = employ_panel_status_text1;//書き込み
+			status_panel_status1.text = status_panel_status_text1;//書き込み
 
-			string employ_panel_status_text2 = "ATK:"+game_manager.buddys[choice][10].ToString()//ステータス２段目
+			string status_panel_status_text2 = "ATK:"+game_manager.buddys[choice][10].ToString()//ステータス２段目
 				+ " DF:"+game_manager.buddys[choice][11].ToString()
 				+ " SPD:"+game_manager.buddys[choice][12].ToString();
-						status_panel_status2.text = employ_panel_status_text2;
+						status_panel_status2.text = status_panel_status_text2;
 			
 						//装備書き込み
 
