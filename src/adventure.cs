@@ -360,8 +360,8 @@ public class adventure : MonoBehaviour {
 		if (dungeon_dates [game_manager.now_depth] [5] != string.Empty) {
 			var pop_mons = dungeon_dates [game_manager.now_depth] [5].Split ('.');
 			Debug.Log (pop_mons [0]);
-			int mo = pop_mons.Length;
-			int[] pop_mons_i =  new []{ int.Parse (pop_mons [UnityEngine.Random.Range (0, mo)]), int.Parse (pop_mons [UnityEngine.Random.Range (0, mo)]), int.Parse (pop_mons [UnityEngine.Random.Range (0, mo)]) };
+			int mons_num = pop_mons.Length;
+			int[] pop_mons_i =  new []{ int.Parse (pop_mons [UnityEngine.Random.Range (0, mons_num)]), int.Parse (pop_mons [UnityEngine.Random.Range (0, mons_num)]), int.Parse (pop_mons [UnityEngine.Random.Range (0, mons_num)]) };
 			battle_manager.SendMessage ("monster_pop", pop_mons_i);
 			
 		}
@@ -537,8 +537,8 @@ public class adventure : MonoBehaviour {
 				boss_monster_id = game_manager.quest_counter [4];
 			}
 		}
-		string[] competerson = new string[]{ rs_int.ToString (), boss_str };
-		return competerson;
+		string[] boss_room = new string[]{ rs_int.ToString (), boss_str };
+		return boss_room;
 
 	}
 
@@ -578,8 +578,8 @@ public class adventure : MonoBehaviour {
 			// or 3 add one equipment spot. boss_check may replace the roll with 31, which means a
 			// boss field.
 			int rand = UnityEngine.Random.Range (0, 30);
-			string[] competerson = boss_check (rand);
-			rand = int.Parse (competerson [0]);
+			string[] boss_room = boss_check (rand);
+			rand = int.Parse (boss_room [0]);
 			single_word_panel.SetActive (true);
 			if (rand == 0) {
 				// While game_state[0] is 3 or lower, a monster-room roll becomes 7, which builds
@@ -623,7 +623,7 @@ public class adventure : MonoBehaviour {
 			int dun_rand = UnityEngine.Random.Range (0, dungeon_imgs.Count);
 			string dun_str = dungeon_imgs [dun_rand];
 			if (rand == 31) {
-				dun_str = competerson [1];
+				dun_str = boss_room [1];
 			}
 			GameObject field_object = Instantiate (Resources.Load ("dungeon/" + dun_str)) as GameObject;
 			field_object.transform.SetParent (field_panel.transform, false);

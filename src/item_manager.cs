@@ -236,9 +236,9 @@ public class item_manager : MonoBehaviour {
 			GameObject.Destroy(childObject.gameObject);
 		}
 		int k = 0;
-		foreach (int foo in game_manager.have_foods) {
+		foreach (int have in game_manager.have_foods) {
 
-			if (foo > 0 && k >= 68) {
+			if (have > 0 && k >= 68) {
 				//			Instantiateでゲームオブジェクトをシーンに出現させます。
 				//			初期化したいゲームオブジェクトprefabをしてしたい場所にコピーを追加できます。つまり複製です。
 				var material = Instantiate (material_pref);
@@ -248,7 +248,7 @@ public class item_manager : MonoBehaviour {
 				//			foodsから名前を指定し表示
 				name2.text = food_dates [k] [1];
 				material.transform.Find ("Itemimg").gameObject.GetComponent<Image> ().sprite = Resources.Load<Sprite> ("foods/" + k);
-				material.transform.Find ("num").gameObject.GetComponent<Text> ().text = foo.ToString ();
+				material.transform.Find ("num").gameObject.GetComponent<Text> ().text = have.ToString ();
 
 			}
 			k++;
@@ -404,10 +404,10 @@ public class item_manager : MonoBehaviour {
 			GameObject.Destroy(childObject.gameObject);
 		}
 		int k = 0;
-		foreach (int foo in game_manager.have_foods) {
+		foreach (int have in game_manager.have_foods) {
 
 			// Only dishes (ids 0 to 67) can be used in battle.
-			if (foo > 0 && k <= 67) {
+			if (have > 0 && k <= 67) {
 				//			Instantiateでゲームオブジェクトをシーンに出現させます。
 				//			初期化したいゲームオブジェクトprefabをしてしたい場所にコピーを追加できます。つまり複製です。
 				var recipe = Instantiate (battle_food);
@@ -417,7 +417,7 @@ public class item_manager : MonoBehaviour {
 				//			foodsから名前を指定し表示
 				name.text = food_dates [k] [1];
 				recipe.transform.Find ("Itemimg").gameObject.GetComponent<Image> ().sprite = Resources.Load<Sprite> ("foods/" + k);
-				recipe.transform.Find ("num").gameObject.GetComponent<Text> ().text = foo.ToString ();
+				recipe.transform.Find ("num").gameObject.GetComponent<Text> ().text = have.ToString ();
 
 			}
 			k++;
@@ -527,17 +527,17 @@ public class item_manager : MonoBehaviour {
 		if (food_dates [re] [13] == "") {
 			enf_panel.transform.Find ("Material3").gameObject.SetActive (false);
 		} else {
-			GameObject des = enf_panel.transform.Find ("Material3").gameObject;
-			des.SetActive (true);
-			des.GetComponent<Text> ().text = food_dates [re] [13] + " /" + game_manager.have_foods [int.Parse (food_dates [re] [14])];
+			GameObject material3 = enf_panel.transform.Find ("Material3").gameObject;
+			material3.SetActive (true);
+			material3.GetComponent<Text> ().text = food_dates [re] [13] + " /" + game_manager.have_foods [int.Parse (food_dates [re] [14])];
 			enf_panel.transform.Find ("Material3/Image").gameObject.GetComponent<Image> ().sprite = Resources.Load<Sprite> ("foods/" + food_dates [re] [14]);
 		}
 		if (food_dates [re] [15] == "") {
 			enf_panel.transform.Find ("Material4").gameObject.SetActive (false);
 		} else {
-			GameObject des2 = enf_panel.transform.Find ("Material4").gameObject;
-			des2.SetActive (true);
-			des2.GetComponent<Text> ().text = food_dates [re] [15] + " /" + game_manager.have_foods [int.Parse (food_dates [re] [16])];
+			GameObject material4 = enf_panel.transform.Find ("Material4").gameObject;
+			material4.SetActive (true);
+			material4.GetComponent<Text> ().text = food_dates [re] [15] + " /" + game_manager.have_foods [int.Parse (food_dates [re] [16])];
 			enf_panel.transform.Find ("Material4/Image").gameObject.GetComponent<Image> ().sprite = Resources.Load<Sprite> ("foods/" + food_dates [re] [16]);
 		}
 	}

@@ -9,7 +9,7 @@ public class meido_script : MonoBehaviour {
 
 	float inval_d = 15;
 	float timeElapsed = 1;
-	string[] work1 = new string[]{"side","work1"};
+	string[] idle_triggers = new string[]{"side","work1"};
 
 	/// <summary>
 	/// Start sets the first wait to 10 to 20 seconds, counted from the moment the object starts.
@@ -28,7 +28,7 @@ public class meido_script : MonoBehaviour {
 					// Random.Range with int bounds excludes the maximum, so j is 0 or 1 and picks
 					// side or work1.
 					int j = UnityEngine.Random.Range(0,2);
-					this.GetComponent<Animator>().SetTrigger(work1[j]);
+					this.GetComponent<Animator>().SetTrigger(idle_triggers[j]);
 					timeElapsed = Time.time;
 				}
 		}

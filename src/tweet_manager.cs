@@ -13,7 +13,7 @@ public class tweet_manager : MonoBehaviour {
 	public Text twe_text;
 
 	public Text gacha_golds;
-	private int seem;
+	private int roll;
 	private string itmname=string.Empty;
 
 	// Use this for initialization
@@ -32,8 +32,8 @@ public class tweet_manager : MonoBehaviour {
 
 	void randtweets(string itm){
 		// One find in six shows the share button and keeps the item name.
-		seem=Random.Range(0, 6);
-		if(seem==0){
+		roll=Random.Range(0, 6);
+		if(roll==0){
 			tweet_bot.SetActive(true);
 			itmname=itm;
 		}
