@@ -459,7 +459,6 @@ public class adventure : MonoBehaviour {
 	/// the roll becomes 31 when a boss is chosen, and "field78" is the default field.
 	/// </summary>
 	string[] boss_check(int rs){
-		int rs_int = rs;
 		// A boss left behind in the last room is gone with it.
 		boss_monster_id = 999;
 		string boss_str = "field78";
@@ -469,19 +468,19 @@ public class adventure : MonoBehaviour {
 		// Main-quest bosses need game_state[4] at one of the listed steps, quest_counter[2] at 0,
 		// and quest_counter[1] equal to this depth's field 7.
 		if (game_manager.game_state [4] == 69 && coin == 0 && game_manager.quest_counter [2] == 0 &&  game_manager.quest_counter [1] == int.Parse (dungeon_dates [game_manager.now_depth] [7])) {
-			rs_int = 31;
+			rs = 31;
 			boss_monster_id = 60;
 
 		} else if (game_manager.game_state [4] == 11 && coin == 0 && game_manager.quest_counter [2] == 0 &&  game_manager.quest_counter [1] == int.Parse (dungeon_dates [game_manager.now_depth] [7])) {
-			rs_int = 31;
+			rs = 31;
 			boss_monster_id = 61;
 			boss_str = "field86";
 		} else if (game_manager.game_state [4] == 25 && coin == 0 && game_manager.quest_counter [2] == 0 &&  game_manager.quest_counter [1] == int.Parse (dungeon_dates [game_manager.now_depth] [7])) {
-			rs_int = 31;
+			rs = 31;
 			boss_monster_id = 62;
 			boss_str = "field94";
 		} else if (game_manager.game_state [4] == 40 && coin == 0 && game_manager.quest_counter [2] == 0 &&  game_manager.quest_counter [1] == int.Parse (dungeon_dates [game_manager.now_depth] [7])) {
-			rs_int = 31;
+			rs = 31;
 			boss_monster_id = 63;
 			boss_str = "field89";
 		} 
@@ -490,55 +489,54 @@ public class adventure : MonoBehaviour {
 		// slot. boss_monster_id is then taken from quest_counter[4].
 		if (game_manager.game_state [5] == 74 && coin == 0 && game_manager.quest_counter [5] == 0 && game_manager.quest_counter [4] == int.Parse (dungeon_dates [game_manager.now_depth] [7])) {
 			if (game_manager.members [0] == 0 || game_manager.members [1] == 0) {
-				rs_int = 31;
+				rs = 31;
 				boss_str = "field86";
 				boss_monster_id = game_manager.quest_counter [4];
 			}
 		} else if (game_manager.game_state [5] == 79 && coin == 0 && game_manager.quest_counter [5] == 0 && game_manager.quest_counter [4] == int.Parse (dungeon_dates [game_manager.now_depth] [7])) {
 			if (game_manager.members [0] == 1 || game_manager.members [1] == 1) {
-				rs_int = 31;
+				rs = 31;
 				boss_str = "field87";
 				boss_monster_id = game_manager.quest_counter [4];
 			}
 		} else if (game_manager.game_state [5] == 84 && coin == 0 && game_manager.quest_counter [5] == 0 && game_manager.quest_counter [4] == int.Parse (dungeon_dates [game_manager.now_depth] [7])) {
 			if (game_manager.members [0] == 2 || game_manager.members [1] == 2) {
-				rs_int = 31;
+				rs = 31;
 				boss_str = "field88";
 				boss_monster_id = game_manager.quest_counter [4];
 			}
 		} else if (game_manager.game_state [5] == 89 && coin == 0 && game_manager.quest_counter [5] == 0 && game_manager.quest_counter [4] == int.Parse (dungeon_dates [game_manager.now_depth] [7])) {
 			if (game_manager.members [0] == 3 || game_manager.members [1] == 3) {
-				rs_int = 31;
+				rs = 31;
 				boss_str = "field89";
 				boss_monster_id = game_manager.quest_counter [4];
 			}
 		} else if (game_manager.game_state [5] == 94 && coin == 0 && game_manager.quest_counter [5] == 0 && game_manager.quest_counter [4] == int.Parse (dungeon_dates [game_manager.now_depth] [7])) {
 			if (game_manager.members [0] == 4 || game_manager.members [1] == 4) {
-				rs_int = 31;
+				rs = 31;
 				boss_str = "field90";
 				boss_monster_id = game_manager.quest_counter [4];
 			}
 		} else if (game_manager.game_state [5] == 99 && coin == 0 && game_manager.quest_counter [5] == 0 && game_manager.quest_counter [4] == int.Parse (dungeon_dates [game_manager.now_depth] [7])) {
 			if (game_manager.members [0] == 5 || game_manager.members [1] == 5) {
-				rs_int = 31;
+				rs = 31;
 				boss_str = "field91";
 				boss_monster_id = game_manager.quest_counter [4];
 			}
 		} else if (game_manager.game_state [5] == 104 && coin == 0 && game_manager.quest_counter [5] == 0 && game_manager.quest_counter [4] == int.Parse (dungeon_dates [game_manager.now_depth] [7])) {
 			if (game_manager.members [0] == 6 || game_manager.members [1] == 6) {
-				rs_int = 31;
+				rs = 31;
 				boss_str = "field92";
 				boss_monster_id = game_manager.quest_counter [4];
 			}
 		} else if (game_manager.game_state [5] == 109 && coin == 0 && game_manager.quest_counter [5] == 0 && game_manager.quest_counter [4] == int.Parse (dungeon_dates [game_manager.now_depth] [7])) {
 			if (game_manager.members [0] == 7 || game_manager.members [1] == 7) {
-				rs_int = 31;
+				rs = 31;
 				boss_str = "field93";
 				boss_monster_id = game_manager.quest_counter [4];
 			}
 		}
-		string[] boss_room = new string[]{ rs_int.ToString (), boss_str };
-		return boss_room;
+		return new string[]{ rs.ToString (), boss_str };
 
 	}
 
@@ -703,21 +701,17 @@ public class adventure : MonoBehaviour {
 			// the HUD totals still match the spots.
 			if ((rand == 0 || rand == 2 || rand == 3) && GameObject.FindGameObjectsWithTag ("dungeon_alert").Length > 0) {
 				GameObject[] al_check_equip = GameObject.FindGameObjectsWithTag ("dungeon_alert");
-				List<GameObject> glist = new List<GameObject> ();
-				foreach (GameObject alg in al_check_equip) {
-					glist.Add (alg);
-				}
 				// Random.Range with an int upper bound excludes that bound, so the index stays in
 				// range as long as at least one spot is active.
 				int algeq = Random.Range (0, al_check_equip.Length);
 
-				if (glist [algeq].name == "Monster") {
+				if (al_check_equip [algeq].name == "Monster") {
 					al_count [0] -= 1;
-				} else if (glist [algeq].name == "Item") {
+				} else if (al_check_equip [algeq].name == "Item") {
 					al_count [1] -= 1;
 				}
 
-				glist [algeq].name = "Equip";
+				al_check_equip [algeq].name = "Equip";
 				al_count [2] = 1;
 			}
 			// Stamina is charged after the room exists, which is also when friendship may grow.

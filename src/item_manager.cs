@@ -599,8 +599,7 @@ public class item_manager : MonoBehaviour {
 	/// </summary>
 	void seald_battle_it (){
 		if (game_manager.game_state [1] >= 15) {
-			int choice_re = now_choice_recipe;
-			battle_manager.SendMessage ("seald_battle", food_dates [choice_re] [20]);
+			battle_manager.SendMessage ("seald_battle", food_dates [now_choice_recipe] [20]);
 			if (game_manager.player [1] >= 10) {
 				game_manager.game_state [1] -= 15;
 			}
@@ -708,8 +707,7 @@ public class item_manager : MonoBehaviour {
 		// can_next blocks a new development until the 1 second result panel has closed.
 		if (can_next == true) {
 			int choice_re = now_choice_recipe;
-			bool mat_ok = material_sufficient (choice_re);
-			if (mat_ok) {
+			if (material_sufficient (choice_re)) {
 				SoundManager.Instance.PlaySE (0);
 				decision_button.SetActive (false);
 				progress.SetActive (true);
@@ -762,8 +760,7 @@ public class item_manager : MonoBehaviour {
 	/// </summary>
 	void cooking_it(){
 		int choice_re = now_choice_recipe;
-		bool mat_ok = material_sufficient (choice_re);
-		if (mat_ok) {
+		if (material_sufficient (choice_re)) {
 			SoundManager.Instance.PlaySE (0);
 			can_next = false;
 			cooking_now = true;
@@ -900,9 +897,7 @@ public class item_manager : MonoBehaviour {
 		string[] key = acting.Split (new [] { '.' });
 		int recipe_num = int.Parse(key [1]);
 		string forOperation = acting + "." + food_dates [recipe_num][6];
-		int choice_re = recipe_num;
-		bool mat_ok = material_sufficient (choice_re);
-		if (mat_ok) {
+		if (material_sufficient (recipe_num)) {
 			//所持素材の消費
 
 			int sozai1 = int.Parse (food_dates [recipe_num] [10]);

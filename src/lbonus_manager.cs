@@ -19,12 +19,11 @@ public class lbonus_manager : MonoBehaviour {
 	[SerializeField] Text bonus_panel_bonus;
 
 	void Start () {
-		DateTime now = DateTime.Now;
-		int i = now.Day;
-		Debug.Log("day"+i.ToString());
+		int today = DateTime.Now.Day;
+		Debug.Log("day"+today.ToString());
 		// Only the day of the month is stored, so a claim on the 5th blocks the bonus again on the
 		// 5th of the next month if nothing was claimed in between.
-		if(game_manager.game_state[0]>=5 && game_manager.bonus_day != i){
+		if(game_manager.game_state[0]>=5 && game_manager.bonus_day != today){
 			itm_id = UnityEngine.Random.Range(0,5);
 			Debug.Log("itm_id" + itm_id.ToString());
 			bonus_panel.SetActive(true);
@@ -46,9 +45,7 @@ public class lbonus_manager : MonoBehaviour {
 		SoundManager.Instance.PlaySE(33);
 		text_manager.SendMessage("message_pop",bonus_items[itm_id,1] + "を10個手に入れた。");
 		bonus_panel.SetActive(false);
-		DateTime now = DateTime.Now;
-		int i = now.Day;
-		game_manager.bonus_day = i;
+		game_manager.bonus_day = DateTime.Now.Day;
 		this.data_manager.SendMessage("data_save");
 	}
 
@@ -66,9 +63,7 @@ public class lbonus_manager : MonoBehaviour {
 		SoundManager.Instance.PlaySE(33);
 		text_manager.SendMessage("message_pop",bonus_items[itm_id,1] + "を15個手に入れた。");
 		bonus_panel.SetActive(false);
-		DateTime now = DateTime.Now;
-		int i = now.Day;
-		game_manager.bonus_day = i;
+		game_manager.bonus_day = DateTime.Now.Day;
 		this.data_manager.SendMessage("data_save");
 	}
 

@@ -1099,9 +1099,7 @@ public class operation_manager : MonoBehaviour {
 		int re = int.Parse(recipe_info[1]);
 		int wor = int.Parse(recipe_info[0]) - 1;
 		int rs = int.Parse(recipe_info[3]);
-		int use_id = re;
-		bool set_suff = material_sufficient(use_id);
-		if (set_suff) {
+		if (material_sufficient(re)) {
 			int set_num_max = 10;
 			if (game_manager.workers_rank[wor] == 2) {
 				set_num_max = 15;

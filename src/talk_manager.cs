@@ -211,8 +211,7 @@ public class talk_manager : MonoBehaviour {
 	void opening_talk(int num){
 		if(num==0){
             Debug.Log("opening_story");
-            string story_n="0";
-            story_n = this.opening_manager.GetComponent<opening_manager>().select_story;
+            string story_n = this.opening_manager.GetComponent<opening_manager>().select_story;
             if(story_n=="1"){
                 // Opening choice "1" uses story 72.
                 story_n="72";
