@@ -1,11 +1,6 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 public class batpoint_script : MonoBehaviour
 {
-    public batpoint_script()
-    {
-    }
     void Start () {
 			
     }

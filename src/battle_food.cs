@@ -1,13 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Events;
 public class battle_food : MonoBehaviour
 {
     [SerializeField]
     private Button button;
-    public battle_food()
-    {
-    }
     void Start ()
     {
 
