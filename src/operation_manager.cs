@@ -1472,13 +1472,13 @@ public class operation_manager : MonoBehaviour {
 		int food_num = 68;//素材は68番から
 		foreach (int mate in game_manager.collect_mat) {
 			if (mate > 0) {//持ってる数が０以上なら表示
-				RectTransform get_Toggles = Instantiate(battle_food);
-				get_Toggles.name = food_num.ToString();
-				get_Toggles.SetParent(battle_food_content.transform, false);
-				Text toggletext = get_Toggles.GetComponentInChildren<Text>();
-				toggletext.text = food_dates[food_num][1];
-				get_Toggles.transform.Find("Itemimg").gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("foods/" + food_num.ToString());
-				get_Toggles.transform.Find("num").gameObject.SetActive(false);
+				RectTransform food_button = Instantiate(battle_food);
+				food_button.name = food_num.ToString();
+				food_button.SetParent(battle_food_content.transform, false);
+				Text food_name = food_button.GetComponentInChildren<Text>();
+				food_name.text = food_dates[food_num][1];
+				food_button.transform.Find("Itemimg").gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("foods/" + food_num.ToString());
+				food_button.transform.Find("num").gameObject.SetActive(false);
 			}
 			food_num++;
 		}
@@ -1504,13 +1504,13 @@ public class operation_manager : MonoBehaviour {
 		int food_num = 0;
 		foreach (int recipe in game_manager.can_recipe) {
 			if (recipe > 0) {//持ってる数が０以上なら表示
-				RectTransform get_Toggles = Instantiate(battle_food);
-				get_Toggles.name = food_num.ToString();
-				get_Toggles.SetParent(battle_food_content.transform, false);
-				Text toggletext = get_Toggles.GetComponentInChildren<Text>();
-				toggletext.text = food_dates[food_num][1];
-				get_Toggles.transform.Find("Itemimg").gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("foods/" + food_num.ToString());
-				get_Toggles.transform.Find("num").gameObject.SetActive(false);
+				RectTransform food_button = Instantiate(battle_food);
+				food_button.name = food_num.ToString();
+				food_button.SetParent(battle_food_content.transform, false);
+				Text food_name = food_button.GetComponentInChildren<Text>();
+				food_name.text = food_dates[food_num][1];
+				food_button.transform.Find("Itemimg").gameObject.GetComponent<Image>().sprite = Resources.Load<Sprite>("foods/" + food_num.ToString());
+				food_button.transform.Find("num").gameObject.SetActive(false);
 			}
 			food_num++;
 		}
@@ -1530,16 +1530,16 @@ public class operation_manager : MonoBehaviour {
 		int food_num = 0;
 		foreach (int food in game_manager.have_foods) {
 			if (food > 0) {//持ってる数が０以上なら表示
-				RectTransform get_Toggles = Instantiate(battle_food);
-				get_Toggles.name = food_num.ToString();
-				get_Toggles.SetParent(battle_food_content.transform, false);
+				RectTransform food_button = Instantiate(battle_food);
+				food_button.name = food_num.ToString();
+				food_button.SetParent(battle_food_content.transform, false);
 				//Textの方に料理名を入れる
-				Text toggletext = get_Toggles.GetComponentInChildren<Text>();
-				toggletext.text = food_dates[food_num][1];
+				Text food_name = food_button.GetComponentInChildren<Text>();
+				food_name.text = food_dates[food_num][1];
 				//料理アイコンの設定
-				get_Toggles.transform.Find("Itemimg").gameObject.GetComponent<Image>().sprite =
+				food_button.transform.Find("Itemimg").gameObject.GetComponent<Image>().sprite =
 							Resources.Load<Sprite>("foods/" + food_num.ToString());
-				get_Toggles.transform.Find("num").gameObject.GetComponent<Text>().text =food.ToString();
+				food_button.transform.Find("num").gameObject.GetComponent<Text>().text =food.ToString();
 			}
 			food_num++;
 		}
