@@ -1068,15 +1068,15 @@ public class adventure : MonoBehaviour {
 		TextAsset doc = Resources.Load ("rest_dungeon") as TextAsset;
 
 		if (doc != null) {
-			string text_preview = doc.text.Replace ("\r\n", "\r").Replace ("\n", "\r");
-			text_preview = text_preview.Trim(new char[] {'\r' });
-			string[] lines = text_preview.Split ('\r');
+			string csv_text = doc.text.Replace ("\r\n", "\r").Replace ("\n", "\r");
+			csv_text = csv_text.Trim(new char[] {'\r' });
+			string[] lines = csv_text.Split ('\r');
 			for (int i = 0; i < lines.Length; i++) {
 				string[] date_s = lines [i].Split (',');
 
-				List<string> item = new List<string> (date_s);
+				List<string> row = new List<string> (date_s);
 
-				dungeon_dates.Add (item);
+				dungeon_dates.Add (row);
 			}
 		}
 	}
