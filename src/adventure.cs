@@ -142,8 +142,8 @@ public class adventure : MonoBehaviour {
 			}
 		}
 		if (dungeon_dates [game_manager.now_depth] [11] != string.Empty) {
-			string[] can_imgs = dungeon_dates [game_manager.now_depth] [11].Split ('.');
-			foreach (string can_id in can_imgs) {
+			string[] can_item_ids = dungeon_dates [game_manager.now_depth] [11].Split ('.');
+			foreach (string can_id in can_item_ids) {
 				can_get_item_list.Add(int.Parse(can_id));
 			}
 		}
