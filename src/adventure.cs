@@ -699,8 +699,8 @@ public class adventure : MonoBehaviour {
 			} 
 			// One active spot is turned into equipment. The count it had before is taken back so
 			// the HUD totals still match the spots.
-			if ((rand == 0 || rand == 2 || rand == 3) && GameObject.FindGameObjectsWithTag ("dungeon_alert").Length > 0) {
-				GameObject[] al_check_equip = GameObject.FindGameObjectsWithTag ("dungeon_alert");
+			GameObject[] al_check_equip = GameObject.FindGameObjectsWithTag ("dungeon_alert");
+			if ((rand == 0 || rand == 2 || rand == 3) && al_check_equip.Length > 0) {
 				// Random.Range with an int upper bound excludes that bound, so the index stays in
 				// range as long as at least one spot is active.
 				int algeq = Random.Range (0, al_check_equip.Length);
