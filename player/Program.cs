@@ -2,7 +2,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -87,9 +86,8 @@ public static class Program
 	{
 		foreach (var mb in Engine.components_of(go).OfType<MonoBehaviour>())
 		{
-			var m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-				.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1);
-			if (m == null) continue;
+			var m = Engine.find_method(mb.GetType(), method);
+			if (m == null || m.GetParameters().Length != 1) continue;
 			Type type = m.GetParameters()[0].ParameterType;
 			if (type == typeof(int)) return int.Parse(arg);
 			if (type == typeof(float)) return float.Parse(arg, CultureInfo.InvariantCulture);

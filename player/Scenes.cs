@@ -89,16 +89,13 @@ public static class Scenes
 	static void wire(IEnumerable<GameObject> roots)
 	{
 		foreach (var mb in roots.SelectMany(Engine.hierarchy).SelectMany(Engine.components_of).OfType<MonoBehaviour>().ToList())
-			for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if (!(f.GetValue(mb) is null)) continue;
-					GameObject go = named_object(f.Name);
-					if (go is null) continue;
-					if (f.FieldType == typeof(GameObject)) f.SetValue(mb, go);
-					else if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(mb, go.GetComponent(f.FieldType));
-				}
+			foreach (var f in Engine.unassigned_fields(mb).ToList())
+			{
+				GameObject go = named_object(f.Name);
+				if (go is null) continue;
+				if (f.FieldType == typeof(GameObject)) f.SetValue(mb, go);
+				else if (typeof(Component).IsAssignableFrom(f.FieldType)) f.SetValue(mb, go.GetComponent(f.FieldType));
+			}
 	}
 
 	static readonly List<GameObject> prefabs = new List<GameObject>();

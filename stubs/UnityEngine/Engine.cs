@@ -113,7 +113,8 @@ namespace UnityEngine
 			Console.Error.WriteLine(e);
 		}
 
-		internal static MethodInfo find_method(Type type, string name)
+		/// <summary>For the host too: the method that SendMessage of that name calls.</summary>
+		public static MethodInfo find_method(Type type, string name)
 		{
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
@@ -249,6 +250,14 @@ namespace UnityEngine
 			return value;
 		}
 
+		/// <summary>For the host too: a script's public and [SerializeField] fields still null, those a scene assigns.</summary>
+		public static IEnumerable<FieldInfo> unassigned_fields(MonoBehaviour mb)
+		{
+			for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && f.GetValue(mb) is null) yield return f;
+		}
+
 		/// <summary>
 		/// Every public or [SerializeField] GameObject, component or Sprite field still null gets a
 		/// blank object named after the field, standing in for the references a scene assigns.
@@ -258,17 +267,14 @@ namespace UnityEngine
 			foreach (var mb in components.OfType<MonoBehaviour>().ToList())
 			{
 				if (mb.destroyed) continue;
-				for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-					foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-						if (!(f.GetValue(mb) is null)) continue;
-						if (f.FieldType == typeof(Sprite)) { f.SetValue(mb, new Sprite { name = f.Name }); continue; }
-						if (f.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
-						var child = new GameObject(f.Name);
-						child.transform.SetParent(mb.transform, false);
-						f.SetValue(mb, f.FieldType == typeof(GameObject) ? (object)child : child.AddComponent(f.FieldType));
-					}
+				foreach (var f in unassigned_fields(mb).ToList())
+				{
+					if (f.FieldType == typeof(Sprite)) { f.SetValue(mb, new Sprite { name = f.Name }); continue; }
+					if (f.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(f.FieldType)) continue;
+					var child = new GameObject(f.Name);
+					child.transform.SetParent(mb.transform, false);
+					f.SetValue(mb, f.FieldType == typeof(GameObject) ? (object)child : child.AddComponent(f.FieldType));
+				}
 			}
 		}
 
